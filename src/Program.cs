@@ -5,6 +5,8 @@ using System.Windows.Forms;
 
 namespace ValsaTro
 {
+    public delegate void dlgOnSiteChanged(string SiteId);
+
     public class frmEmbeddableForm : Form
     {
         private const int WM_SETREDRAW = 0xB;
@@ -567,6 +569,23 @@ namespace ValsaTro
             this.components = new System.ComponentModel.Container();
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Text = "frmEmbeddableForm";
+        }
+    }
+
+    static class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            using (cSingleInstance instance = new cSingleInstance("ValsaTro"))
+            {
+                if (!instance.IsSingleInstance)
+                {
+                    cSingleInstance.ShowOtherInstance();
+                    return;
+                }
+                Application.Run(new frmMain(args));
+            }
         }
     }
 }

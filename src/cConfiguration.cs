@@ -175,7 +175,7 @@ namespace ValsaTro
 
             // When the tag is absent, the built-in gateway address is used.
             SlimCD_Trans_URL = cUtilities.XMLExtract(xml, "SlimCD_Trans_URL", "https://trans.slimcd.com");
-            SlimCD_Stats_URL = cUtilities.XMLExtract(xml, "SlimCD_Stats_Url", "https://stats.slimcd.com");
+            SlimCD_Stats_URL = cUtilities.XMLExtract(xml, "SlimCD_Stats_URL", "https://stats.slimcd.com");
             TransactionDelay = cUtilities.XMLExtract(xml, "TransactionDelay", "");
         }
     }

@@ -292,6 +292,7 @@ namespace ValsaTro
                 cConfiguration.SlimCD_Gateway_Username = username;
                 cConfiguration.SlimCD_Gateway_Password = password;
                 cConfiguration.SlimCD_Remember_Credentials = save_credentials;
+                cUtilities.Save("");
 
                 slimcd_batch.UserName = username;
                 slimcd_batch.Password = password;

@@ -1071,7 +1071,7 @@ namespace ValsaTro
 				len = lines[n].Length;
 
 				if (showStatusLevel == 1 || n % showStatusLevel == 0) {
-					lblStatus.Text = "Processing " + (n + 1) + " of " + (loopCount + 1);
+					lblStatus.Text = "Processing " + (n + 1) + " of " + loopCount;
 				}
 
 				if (len > 0) {
@@ -1388,7 +1388,7 @@ namespace ValsaTro
 							}
                             else
                             {
-								for (i = 0; i < slimcd_batch.siteid_list.Count - 1; i++)
+								for (i = 0; i < slimcd_batch.siteid_list.Count; i++)
                                 {
 									if (InputRecord.SiteID == slimcd_batch.siteid_list[i])
                                     {
@@ -1637,7 +1637,7 @@ namespace ValsaTro
 				continue;
             }
 
-			lblStatus.Text = "Done!   -  " + (loopCount + 1).ToString() + " records processed.";
+			lblStatus.Text = "Done!   -  " + loopCount.ToString() + " records processed.";
             AmRunning = false;
 			// The finished .ZZZ file replaces any existing .ANS file. The old file is deleted
 			// first because File.Move cannot overwrite.

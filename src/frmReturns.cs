@@ -430,8 +430,7 @@ namespace ValsaTro
 		private void txtTicketNumber_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 			// Drops every key outside '0'-'9', backspace included, so the ticket box can only be
-			// changed by typing digits. The handler is not wired to the box in
-			// InitializeComponent.
+			// changed by typing digits.
 			if ((e.KeyChar < '0') || (e.KeyChar > '9'))
 			{
 				e.Handled = true;
@@ -874,6 +873,7 @@ namespace ValsaTro
 			this.txtTicketNumber.Name = "txtTicketNumber";
 			this.txtTicketNumber.Size = new System.Drawing.Size(100, 20);
 			this.txtTicketNumber.TabIndex = 14;
+			this.txtTicketNumber.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtTicketNumber_KeyPress);
 			// 
 			// lblStartingTicket
 			// 
