@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
@@ -15,7 +16,6 @@ namespace ValsaTro
 		private System.ComponentModel.IContainer components = null;
 		public System.Windows.Forms.Label lblFontSmaller;
 		public System.Windows.Forms.Label lblFontLarger;
-		private System.Windows.Forms.TableLayoutPanel tblOptions;
 		private System.Windows.Forms.Label lblAutoScan;
 		public System.Windows.Forms.ComboBox cmbAutoScan;
 		private System.Windows.Forms.Label lblReqPath;
@@ -28,7 +28,6 @@ namespace ValsaTro
 		public System.Windows.Forms.ComboBox cmbDecimalOption;
 		private System.Windows.Forms.Label lblTransactionDelay;
 		public System.Windows.Forms.TextBox txtTransactionDelay;
-		private System.Windows.Forms.FlowLayoutPanel pnlButtons;
 		public System.Windows.Forms.Button btnOK;
 		public System.Windows.Forms.Button btnCancel;
 
@@ -49,12 +48,41 @@ namespace ValsaTro
 			txtTransactionDelay.Text = cConfiguration.TransactionDelay;
 		}
 
-		// The table moves its rows when the font labels change the size; repaint it so no
-		// trace of the old layout stays on screen.
+		// Called after every font size change (each embed included): the rows are stacked again
+		// so that the grown or shrunk controls do not overlap. Labels take the left column, the
+		// boxes line up beside the widest label, and OK and Cancel sit under the boxes.
 		public override void OnFontChange()
 		{
-			tblOptions.PerformLayout();
-			tblOptions.Invalidate(true);
+			Label[] labels = { lblAutoScan, lblReqPath, lblReportOption, lblOutputFormat, lblDecimalOption, lblTransactionDelay, null };
+			Control[] boxes = { cmbAutoScan, txtReqPath, cmbReportOption, cmbOutputFormat, cmbDecimalOption, txtTransactionDelay, btnOK };
+			int x = 0;
+			int y = lblFontLarger.Bottom + 6;
+
+			foreach (Label lbl in labels)
+			{
+				if (lbl != null)
+				{
+					x = Math.Max(x, lbl.PreferredWidth);
+				}
+			}
+			x += 20 + 10;	// left margin, then a gap after the widest label
+
+			for (int i = 0; i < boxes.Length; i++)
+			{
+				int height = boxes[i].Height;
+				if (labels[i] != null)
+				{
+					height = Math.Max(height, labels[i].Height);
+					labels[i].Location = new Point(20, y + (height - labels[i].Height) / 2);
+				}
+				else
+				{
+					y += 6;
+				}
+				boxes[i].Location = new Point(x, y + (height - boxes[i].Height) / 2);
+				y += height + 6;
+			}
+			btnCancel.Location = new Point(btnOK.Right + 6, btnOK.Top);
 		}
 
 		// Selects the item whose Value equals the stored code; an unknown code selects nothing.
@@ -128,7 +156,6 @@ namespace ValsaTro
 		{
 			this.lblFontSmaller = new System.Windows.Forms.Label();
 			this.lblFontLarger = new System.Windows.Forms.Label();
-			this.tblOptions = new System.Windows.Forms.TableLayoutPanel();
 			this.lblAutoScan = new System.Windows.Forms.Label();
 			this.cmbAutoScan = new System.Windows.Forms.ComboBox();
 			this.lblReqPath = new System.Windows.Forms.Label();
@@ -141,11 +168,8 @@ namespace ValsaTro
 			this.cmbDecimalOption = new System.Windows.Forms.ComboBox();
 			this.lblTransactionDelay = new System.Windows.Forms.Label();
 			this.txtTransactionDelay = new System.Windows.Forms.TextBox();
-			this.pnlButtons = new System.Windows.Forms.FlowLayoutPanel();
 			this.btnOK = new System.Windows.Forms.Button();
 			this.btnCancel = new System.Windows.Forms.Button();
-			this.tblOptions.SuspendLayout();
-			this.pnlButtons.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// lblFontSmaller
@@ -155,7 +179,7 @@ namespace ValsaTro
 			this.lblFontSmaller.Location = new System.Drawing.Point(476, 4);
 			this.lblFontSmaller.Name = "lblFontSmaller";
 			this.lblFontSmaller.Size = new System.Drawing.Size(30, 20);
-			this.lblFontSmaller.TabIndex = 1;
+			this.lblFontSmaller.TabIndex = 14;
 			this.lblFontSmaller.Text = "A-";
 			this.lblFontSmaller.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
@@ -166,47 +190,14 @@ namespace ValsaTro
 			this.lblFontLarger.Location = new System.Drawing.Point(508, 4);
 			this.lblFontLarger.Name = "lblFontLarger";
 			this.lblFontLarger.Size = new System.Drawing.Size(30, 20);
-			this.lblFontLarger.TabIndex = 2;
+			this.lblFontLarger.TabIndex = 15;
 			this.lblFontLarger.Text = "A+";
 			this.lblFontLarger.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
-			// tblOptions
-			// 
-			this.tblOptions.AutoSize = true;
-			this.tblOptions.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			this.tblOptions.ColumnCount = 2;
-			this.tblOptions.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this.tblOptions.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this.tblOptions.Controls.Add(this.lblAutoScan, 0, 0);
-			this.tblOptions.Controls.Add(this.cmbAutoScan, 1, 0);
-			this.tblOptions.Controls.Add(this.lblReqPath, 0, 1);
-			this.tblOptions.Controls.Add(this.txtReqPath, 1, 1);
-			this.tblOptions.Controls.Add(this.lblReportOption, 0, 2);
-			this.tblOptions.Controls.Add(this.cmbReportOption, 1, 2);
-			this.tblOptions.Controls.Add(this.lblOutputFormat, 0, 3);
-			this.tblOptions.Controls.Add(this.cmbOutputFormat, 1, 3);
-			this.tblOptions.Controls.Add(this.lblDecimalOption, 0, 4);
-			this.tblOptions.Controls.Add(this.cmbDecimalOption, 1, 4);
-			this.tblOptions.Controls.Add(this.lblTransactionDelay, 0, 5);
-			this.tblOptions.Controls.Add(this.txtTransactionDelay, 1, 5);
-			this.tblOptions.Controls.Add(this.pnlButtons, 1, 6);
-			this.tblOptions.Location = new System.Drawing.Point(20, 30);
-			this.tblOptions.Name = "tblOptions";
-			this.tblOptions.RowCount = 7;
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblOptions.Size = new System.Drawing.Size(480, 220);
-			this.tblOptions.TabIndex = 0;
-			// 
 			// lblAutoScan
 			// 
-			this.lblAutoScan.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblAutoScan.AutoSize = true;
+			this.lblAutoScan.Location = new System.Drawing.Point(20, 34);
 			this.lblAutoScan.Name = "lblAutoScan";
 			this.lblAutoScan.TabIndex = 0;
 			this.lblAutoScan.Text = "Folder scan";
@@ -217,28 +208,30 @@ namespace ValsaTro
 			this.cmbAutoScan.Items.AddRange(new object[] {
             new cComboboxItem("No - process files by hand", "0"),
             new cComboboxItem("Yes - scan the request folder", "1")});
+			this.cmbAutoScan.Location = new System.Drawing.Point(210, 30);
 			this.cmbAutoScan.Name = "cmbAutoScan";
 			this.cmbAutoScan.Size = new System.Drawing.Size(260, 21);
 			this.cmbAutoScan.TabIndex = 1;
 			// 
 			// lblReqPath
 			// 
-			this.lblReqPath.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblReqPath.AutoSize = true;
+			this.lblReqPath.Location = new System.Drawing.Point(20, 61);
 			this.lblReqPath.Name = "lblReqPath";
 			this.lblReqPath.TabIndex = 2;
 			this.lblReqPath.Text = "Request folder";
 			// 
 			// txtReqPath
 			// 
+			this.txtReqPath.Location = new System.Drawing.Point(210, 57);
 			this.txtReqPath.Name = "txtReqPath";
 			this.txtReqPath.Size = new System.Drawing.Size(260, 20);
 			this.txtReqPath.TabIndex = 3;
 			// 
 			// lblReportOption
 			// 
-			this.lblReportOption.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblReportOption.AutoSize = true;
+			this.lblReportOption.Location = new System.Drawing.Point(20, 88);
 			this.lblReportOption.Name = "lblReportOption";
 			this.lblReportOption.TabIndex = 4;
 			this.lblReportOption.Text = "Report";
@@ -249,14 +242,15 @@ namespace ValsaTro
 			this.cmbReportOption.Items.AddRange(new object[] {
             new cComboboxItem("No report", "0"),
             new cComboboxItem("Write report", "1")});
+			this.cmbReportOption.Location = new System.Drawing.Point(210, 84);
 			this.cmbReportOption.Name = "cmbReportOption";
 			this.cmbReportOption.Size = new System.Drawing.Size(260, 21);
 			this.cmbReportOption.TabIndex = 5;
 			// 
 			// lblOutputFormat
 			// 
-			this.lblOutputFormat.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblOutputFormat.AutoSize = true;
+			this.lblOutputFormat.Location = new System.Drawing.Point(20, 115);
 			this.lblOutputFormat.Name = "lblOutputFormat";
 			this.lblOutputFormat.TabIndex = 6;
 			this.lblOutputFormat.Text = "Answer file";
@@ -267,14 +261,15 @@ namespace ValsaTro
 			this.cmbOutputFormat.Items.AddRange(new object[] {
             new cComboboxItem("No answer file", "0"),
             new cComboboxItem("Pipe-delimited answer file", "1")});
+			this.cmbOutputFormat.Location = new System.Drawing.Point(210, 111);
 			this.cmbOutputFormat.Name = "cmbOutputFormat";
 			this.cmbOutputFormat.Size = new System.Drawing.Size(260, 21);
 			this.cmbOutputFormat.TabIndex = 7;
 			// 
 			// lblDecimalOption
 			// 
-			this.lblDecimalOption.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblDecimalOption.AutoSize = true;
+			this.lblDecimalOption.Location = new System.Drawing.Point(20, 142);
 			this.lblDecimalOption.Name = "lblDecimalOption";
 			this.lblDecimalOption.TabIndex = 8;
 			this.lblDecimalOption.Text = "Amounts";
@@ -285,48 +280,42 @@ namespace ValsaTro
 			this.cmbDecimalOption.Items.AddRange(new object[] {
             new cComboboxItem("Amounts in cents (no decimal point)", "0"),
             new cComboboxItem("Amounts with decimal point", "1")});
+			this.cmbDecimalOption.Location = new System.Drawing.Point(210, 138);
 			this.cmbDecimalOption.Name = "cmbDecimalOption";
 			this.cmbDecimalOption.Size = new System.Drawing.Size(260, 21);
 			this.cmbDecimalOption.TabIndex = 9;
 			// 
 			// lblTransactionDelay
 			// 
-			this.lblTransactionDelay.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblTransactionDelay.AutoSize = true;
+			this.lblTransactionDelay.Location = new System.Drawing.Point(20, 169);
 			this.lblTransactionDelay.Name = "lblTransactionDelay";
 			this.lblTransactionDelay.TabIndex = 10;
 			this.lblTransactionDelay.Text = "Delay between records (seconds)";
 			// 
 			// txtTransactionDelay
 			// 
+			this.txtTransactionDelay.Location = new System.Drawing.Point(210, 165);
 			this.txtTransactionDelay.Name = "txtTransactionDelay";
 			this.txtTransactionDelay.Size = new System.Drawing.Size(60, 20);
 			this.txtTransactionDelay.TabIndex = 11;
 			// 
-			// pnlButtons
-			// 
-			this.pnlButtons.AutoSize = true;
-			this.pnlButtons.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			this.pnlButtons.Controls.Add(this.btnOK);
-			this.pnlButtons.Controls.Add(this.btnCancel);
-			this.pnlButtons.Name = "pnlButtons";
-			this.pnlButtons.Padding = new System.Windows.Forms.Padding(0, 8, 0, 0);
-			this.pnlButtons.TabIndex = 12;
-			// 
 			// btnOK
 			// 
+			this.btnOK.Location = new System.Drawing.Point(210, 198);
 			this.btnOK.Name = "btnOK";
 			this.btnOK.Size = new System.Drawing.Size(75, 26);
-			this.btnOK.TabIndex = 0;
+			this.btnOK.TabIndex = 12;
 			this.btnOK.Text = "OK";
 			this.btnOK.UseVisualStyleBackColor = true;
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			// 
 			// btnCancel
 			// 
+			this.btnCancel.Location = new System.Drawing.Point(291, 198);
 			this.btnCancel.Name = "btnCancel";
 			this.btnCancel.Size = new System.Drawing.Size(75, 26);
-			this.btnCancel.TabIndex = 1;
+			this.btnCancel.TabIndex = 13;
 			this.btnCancel.Text = "Cancel";
 			this.btnCancel.UseVisualStyleBackColor = true;
 			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
@@ -336,14 +325,24 @@ namespace ValsaTro
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(544, 300);
-			this.Controls.Add(this.tblOptions);
+			this.Controls.Add(this.btnCancel);
+			this.Controls.Add(this.btnOK);
+			this.Controls.Add(this.txtTransactionDelay);
+			this.Controls.Add(this.lblTransactionDelay);
+			this.Controls.Add(this.cmbDecimalOption);
+			this.Controls.Add(this.lblDecimalOption);
+			this.Controls.Add(this.cmbOutputFormat);
+			this.Controls.Add(this.lblOutputFormat);
+			this.Controls.Add(this.cmbReportOption);
+			this.Controls.Add(this.lblReportOption);
+			this.Controls.Add(this.txtReqPath);
+			this.Controls.Add(this.lblReqPath);
+			this.Controls.Add(this.cmbAutoScan);
+			this.Controls.Add(this.lblAutoScan);
 			this.Controls.Add(this.lblFontLarger);
 			this.Controls.Add(this.lblFontSmaller);
 			this.Name = "frmDlgOptions";
 			this.Text = "Settings";
-			this.tblOptions.ResumeLayout(false);
-			this.tblOptions.PerformLayout();
-			this.pnlButtons.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 

@@ -744,6 +744,15 @@ namespace ValsaTro
 			return fileNames.ToArray();
 		}
 
+		/// <summary>
+		/// The path with its file name upper-cased and its folder as it is, which on a
+		/// case-sensitive file system is the folder the file came from.
+		/// </summary>
+		private string UpperName(string path)
+        {
+			return Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).ToUpper());
+		}
+
 		private void DeleteFile(string filename)
         {
 			if (File.Exists(filename))
@@ -762,7 +771,7 @@ namespace ValsaTro
             {
 				for (int iCtr = 0; iCtr < sFilenames.Length; iCtr++)
                 {
-					ProcessFile(path + "\\" + sFilenames[iCtr]);
+					ProcessFile(Path.Combine(path, sFilenames[iCtr]));
 				}
 			}
 		}
@@ -776,9 +785,9 @@ namespace ValsaTro
         {
 			string filename1 = "";
 
-			// The whole path is upper-cased before the extension is swapped, so every file written
-			// from it has an upper-case name.
-			filename1 = filename.ToUpper().Replace(".REQ", ".HLD");
+			// The file name is upper-cased before the extension is swapped, so every file written
+			// from it has an upper-case name; the folder is kept as it is.
+			filename1 = UpperName(filename).Replace(".REQ", ".HLD");
 
 			DeleteFile(filename1);
 
@@ -955,7 +964,7 @@ namespace ValsaTro
 			reportbody = "";
 			// The report name is taken from the input name with .REQ replaced by .RPT, or .RPT
 			// appended when the name has no .REQ part.
-			reportbodyfile = Filename.ToUpper().Replace(".REQ", ".RPT");
+			reportbodyfile = UpperName(Filename).Replace(".REQ", ".RPT");
 			if (reportbodyfile.ToUpper().IndexOf(".RPT") < 0) reportbodyfile = reportbodyfile + ".RPT";
 			DeleteFile(reportbodyfile);
 
@@ -978,11 +987,11 @@ namespace ValsaTro
 				}
 			}
 
-			outputfile_tmp = Filename.ToUpper().Replace(".REQ", ".ANS");
+			outputfile_tmp = UpperName(Filename).Replace(".REQ", ".ANS");
 			if (outputfile_tmp.ToUpper().IndexOf(".ANS") < 0) outputfile_tmp = outputfile_tmp + ".ANS";
 			// Answers are first written to a .ZZZ file and moved to .ANS only after the loop ends,
 			// so a folder watcher never sees a half-written .ANS file.
-			reportfile = outputfile_tmp.ToUpper().Replace(".ANS", ".ZZZ");
+			reportfile = UpperName(outputfile_tmp).Replace(".ANS", ".ZZZ");
 			if (outputfile != "")
             {
 				oStream2 = new StreamWriter(reportfile);

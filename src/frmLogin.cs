@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ValsaTro
@@ -11,7 +12,6 @@ namespace ValsaTro
 	public class frmLogin : frmEmbeddableForm
 	{
 		private System.ComponentModel.IContainer components = null;
-		private System.Windows.Forms.TableLayoutPanel tblLogin;
 		private System.Windows.Forms.Label lblUserName;
 		public System.Windows.Forms.TextBox txtUserName;
 		private System.Windows.Forms.Label lblPassword;
@@ -42,6 +42,28 @@ namespace ValsaTro
 			}
 		}
 
+		// Called after every font size change (each embed included): the rows are stacked again
+		// so that the grown or shrunk controls do not overlap.
+		public override void OnFontChange()
+		{
+			Label[] labels = { lblUserName, lblPassword, null, null };
+			Control[] boxes = { txtUserName, txtPassword, chkRemember, btnLogin };
+			int x = 20 + Math.Max(lblUserName.PreferredWidth, lblPassword.PreferredWidth) + 10;
+			int y = 20;
+
+			for (int i = 0; i < boxes.Length; i++)
+			{
+				int height = boxes[i].Height;
+				if (labels[i] != null)
+				{
+					height = Math.Max(height, labels[i].Height);
+					labels[i].Location = new Point(20, y + (height - labels[i].Height) / 2);
+				}
+				boxes[i].Location = new Point(x, y + (height - boxes[i].Height) / 2);
+				y += height + 6;
+			}
+		}
+
 		private void btnLogin_Click(object sender, EventArgs e)
 		{
 			Global.Login(txtUserName.Text, txtPassword.Text, chkRemember.Checked);
@@ -67,63 +89,42 @@ namespace ValsaTro
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.tblLogin = new System.Windows.Forms.TableLayoutPanel();
 			this.lblUserName = new System.Windows.Forms.Label();
 			this.txtUserName = new System.Windows.Forms.TextBox();
 			this.lblPassword = new System.Windows.Forms.Label();
 			this.txtPassword = new System.Windows.Forms.TextBox();
 			this.chkRemember = new System.Windows.Forms.CheckBox();
 			this.btnLogin = new System.Windows.Forms.Button();
-			this.tblLogin.SuspendLayout();
 			this.SuspendLayout();
-			// 
-			// tblLogin
-			// 
-			this.tblLogin.AutoSize = true;
-			this.tblLogin.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			this.tblLogin.ColumnCount = 2;
-			this.tblLogin.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this.tblLogin.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this.tblLogin.Controls.Add(this.lblUserName, 0, 0);
-			this.tblLogin.Controls.Add(this.txtUserName, 1, 0);
-			this.tblLogin.Controls.Add(this.lblPassword, 0, 1);
-			this.tblLogin.Controls.Add(this.txtPassword, 1, 1);
-			this.tblLogin.Controls.Add(this.chkRemember, 1, 2);
-			this.tblLogin.Controls.Add(this.btnLogin, 1, 3);
-			this.tblLogin.Location = new System.Drawing.Point(20, 20);
-			this.tblLogin.Name = "tblLogin";
-			this.tblLogin.RowCount = 4;
-			this.tblLogin.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblLogin.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblLogin.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblLogin.RowStyles.Add(new System.Windows.Forms.RowStyle());
-			this.tblLogin.Size = new System.Drawing.Size(280, 120);
-			this.tblLogin.TabIndex = 0;
 			// 
 			// lblUserName
 			// 
-			this.lblUserName.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblUserName.AutoSize = true;
+			this.lblUserName.Location = new System.Drawing.Point(20, 23);
 			this.lblUserName.Name = "lblUserName";
+			this.lblUserName.Size = new System.Drawing.Size(60, 13);
 			this.lblUserName.TabIndex = 0;
 			this.lblUserName.Text = "User Name";
 			// 
 			// txtUserName
 			// 
+			this.txtUserName.Location = new System.Drawing.Point(100, 20);
 			this.txtUserName.Name = "txtUserName";
 			this.txtUserName.Size = new System.Drawing.Size(180, 20);
 			this.txtUserName.TabIndex = 1;
 			// 
 			// lblPassword
 			// 
-			this.lblPassword.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this.lblPassword.AutoSize = true;
+			this.lblPassword.Location = new System.Drawing.Point(20, 49);
 			this.lblPassword.Name = "lblPassword";
+			this.lblPassword.Size = new System.Drawing.Size(53, 13);
 			this.lblPassword.TabIndex = 2;
 			this.lblPassword.Text = "Password";
 			// 
 			// txtPassword
 			// 
+			this.txtPassword.Location = new System.Drawing.Point(100, 46);
 			this.txtPassword.Name = "txtPassword";
 			this.txtPassword.PasswordChar = '*';
 			this.txtPassword.Size = new System.Drawing.Size(180, 20);
@@ -132,13 +133,16 @@ namespace ValsaTro
 			// chkRemember
 			// 
 			this.chkRemember.AutoSize = true;
+			this.chkRemember.Location = new System.Drawing.Point(100, 72);
 			this.chkRemember.Name = "chkRemember";
+			this.chkRemember.Size = new System.Drawing.Size(94, 17);
 			this.chkRemember.TabIndex = 4;
 			this.chkRemember.Text = "Remember me";
 			this.chkRemember.UseVisualStyleBackColor = true;
 			// 
 			// btnLogin
 			// 
+			this.btnLogin.Location = new System.Drawing.Point(100, 96);
 			this.btnLogin.Name = "btnLogin";
 			this.btnLogin.Size = new System.Drawing.Size(75, 26);
 			this.btnLogin.TabIndex = 5;
@@ -152,11 +156,14 @@ namespace ValsaTro
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(544, 300);
-			this.Controls.Add(this.tblLogin);
+			this.Controls.Add(this.btnLogin);
+			this.Controls.Add(this.chkRemember);
+			this.Controls.Add(this.txtPassword);
+			this.Controls.Add(this.lblPassword);
+			this.Controls.Add(this.txtUserName);
+			this.Controls.Add(this.lblUserName);
 			this.Name = "frmLogin";
 			this.Text = "Login";
-			this.tblLogin.ResumeLayout(false);
-			this.tblLogin.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
 
