@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ValsaTro
@@ -13,7 +14,6 @@ namespace ValsaTro
 		public System.Windows.Forms.Label lblProgramName;
 		public System.Windows.Forms.Label lblProgramVersion;
 		public System.Windows.Forms.Label lblProgramDescription;
-		private System.Windows.Forms.Panel pnlButtons;
 		public System.Windows.Forms.Button btnOK;
 
 		public frmAbout(cGlobal global)
@@ -28,6 +28,13 @@ namespace ValsaTro
 			lblProgramName.Text = Global.ProgramName;
 			lblProgramVersion.Text = Global.ProgramVersion;
 			lblProgramDescription.Text = Global.ProgramDescription;
+		}
+
+		// Called after every font size change (each embed included): the button follows the
+		// bottom of the text above it, whose height changes with the font.
+		public override void OnFontChange()
+		{
+			btnOK.Location = new Point(lblProgramDescription.Left, lblProgramDescription.Bottom + 12);
 		}
 
 		private void btnOK_Click(object sender, EventArgs e)
@@ -58,9 +65,7 @@ namespace ValsaTro
 			this.lblProgramName = new System.Windows.Forms.Label();
 			this.lblProgramVersion = new System.Windows.Forms.Label();
 			this.lblProgramDescription = new System.Windows.Forms.Label();
-			this.pnlButtons = new System.Windows.Forms.Panel();
 			this.btnOK = new System.Windows.Forms.Button();
-			this.pnlButtons.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// lblProgramName
@@ -90,21 +95,12 @@ namespace ValsaTro
 			this.lblProgramDescription.TabIndex = 2;
 			this.lblProgramDescription.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
-			// pnlButtons
-			// 
-			this.pnlButtons.Controls.Add(this.btnOK);
-			this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Top;
-			this.pnlButtons.Location = new System.Drawing.Point(20, 98);
-			this.pnlButtons.Name = "pnlButtons";
-			this.pnlButtons.Size = new System.Drawing.Size(504, 60);
-			this.pnlButtons.TabIndex = 3;
-			// 
 			// btnOK
 			// 
-			this.btnOK.Location = new System.Drawing.Point(0, 12);
+			this.btnOK.Location = new System.Drawing.Point(20, 110);
 			this.btnOK.Name = "btnOK";
 			this.btnOK.Size = new System.Drawing.Size(75, 26);
-			this.btnOK.TabIndex = 0;
+			this.btnOK.TabIndex = 3;
 			this.btnOK.Text = "OK";
 			this.btnOK.UseVisualStyleBackColor = true;
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
@@ -114,14 +110,13 @@ namespace ValsaTro
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(544, 300);
-			this.Controls.Add(this.pnlButtons);
+			this.Controls.Add(this.btnOK);
 			this.Controls.Add(this.lblProgramDescription);
 			this.Controls.Add(this.lblProgramVersion);
 			this.Controls.Add(this.lblProgramName);
 			this.Name = "frmAbout";
 			this.Padding = new System.Windows.Forms.Padding(20);
 			this.Text = "About";
-			this.pnlButtons.ResumeLayout(false);
 			this.ResumeLayout(false);
 
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 
 namespace ValsaTro
@@ -83,6 +82,9 @@ namespace ValsaTro
 				y += height + 6;
 			}
 			btnCancel.Location = new Point(btnOK.Right + 6, btnOK.Top);
+
+			// The folder box keeps its width in characters; keep it inside the screen.
+			txtReqPath.Width = Math.Max(60, Math.Min(txtReqPath.Width, ClientSize.Width - txtReqPath.Left - 20));
 		}
 
 		// Selects the item whose Value equals the stored code; an unknown code selects nothing.
@@ -108,22 +110,12 @@ namespace ValsaTro
 
 		private void btnOK_Click(object sender, EventArgs e)
 		{
-			// frmImport converts the delay with Convert.ToInt32, so only whole seconds are
-			// accepted; an empty box means no delay.
-			string delay = txtTransactionDelay.Text.Trim();
-			int seconds = 0;
-			if ((delay != "") && !int.TryParse(delay, NumberStyles.None, CultureInfo.InvariantCulture, out seconds))
-			{
-				MessageBox.Show("The transaction delay must be a whole number of seconds.");
-				return;
-			}
-
 			cConfiguration.AutoScan = Selected_Value(cmbAutoScan, cConfiguration.AutoScan);
 			cConfiguration.ReqPath = txtReqPath.Text.Trim();
 			cConfiguration.ReportOption = Selected_Value(cmbReportOption, cConfiguration.ReportOption);
 			cConfiguration.OutputFormat = Selected_Value(cmbOutputFormat, cConfiguration.OutputFormat);
 			cConfiguration.DecimalOption = Selected_Value(cmbDecimalOption, cConfiguration.DecimalOption);
-			cConfiguration.TransactionDelay = seconds.ToString(CultureInfo.InvariantCulture);
+			cConfiguration.TransactionDelay = txtTransactionDelay.Text.Trim();
 			cUtilities.Save("");
 
 			Global.ShowForm(Global.Previous_Embedded_Form_Name);

@@ -152,7 +152,6 @@ namespace ValsaTro
 			// 
 			// frmLogin
 			// 
-			this.AcceptButton = this.btnLogin;
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(544, 300);

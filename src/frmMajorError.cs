@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ValsaTro
@@ -11,7 +12,6 @@ namespace ValsaTro
 	{
 		private System.ComponentModel.IContainer components = null;
 		public System.Windows.Forms.Label lblMessage;
-		private System.Windows.Forms.Panel pnlButtons;
 		public System.Windows.Forms.Button btnBack;
 
 		public frmMajorError(cGlobal global)
@@ -19,6 +19,13 @@ namespace ValsaTro
 			InitializeComponent();
 			Global = global;
 			Initialize_Form_Resizing_Controls(this.Controls);
+		}
+
+		// Called after every font size change (each embed included): the button follows the
+		// bottom of the text above it, whose height changes with the font.
+		public override void OnFontChange()
+		{
+			btnBack.Location = new Point(lblMessage.Left, lblMessage.Bottom + 12);
 		}
 
 		private void btnBack_Click(object sender, EventArgs e)
@@ -47,9 +54,7 @@ namespace ValsaTro
 		private void InitializeComponent()
 		{
 			this.lblMessage = new System.Windows.Forms.Label();
-			this.pnlButtons = new System.Windows.Forms.Panel();
 			this.btnBack = new System.Windows.Forms.Button();
-			this.pnlButtons.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// lblMessage
@@ -62,21 +67,12 @@ namespace ValsaTro
 			this.lblMessage.Text = "An error occurred.";
 			this.lblMessage.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
-			// pnlButtons
-			// 
-			this.pnlButtons.Controls.Add(this.btnBack);
-			this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Top;
-			this.pnlButtons.Location = new System.Drawing.Point(20, 60);
-			this.pnlButtons.Name = "pnlButtons";
-			this.pnlButtons.Size = new System.Drawing.Size(504, 60);
-			this.pnlButtons.TabIndex = 1;
-			// 
 			// btnBack
 			// 
-			this.btnBack.Location = new System.Drawing.Point(0, 12);
+			this.btnBack.Location = new System.Drawing.Point(20, 72);
 			this.btnBack.Name = "btnBack";
 			this.btnBack.Size = new System.Drawing.Size(100, 26);
-			this.btnBack.TabIndex = 0;
+			this.btnBack.TabIndex = 1;
 			this.btnBack.Text = "Back to Login";
 			this.btnBack.UseVisualStyleBackColor = true;
 			this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
@@ -86,12 +82,11 @@ namespace ValsaTro
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(544, 300);
-			this.Controls.Add(this.pnlButtons);
+			this.Controls.Add(this.btnBack);
 			this.Controls.Add(this.lblMessage);
 			this.Name = "frmMajorError";
 			this.Padding = new System.Windows.Forms.Padding(20);
 			this.Text = "Error";
-			this.pnlButtons.ResumeLayout(false);
 			this.ResumeLayout(false);
 
 		}
