@@ -11,6 +11,8 @@ namespace ValsaTro
     {
         private bool dragging = false;
         private Point drag_point;       // cursor position at the last move, in screen coordinates
+        private FormWindowState window_state = FormWindowState.Normal;
+        private Rectangle normal_bounds;
 
         public WhiteMetroForm() : this(false) { }
 
@@ -28,6 +30,36 @@ namespace ValsaTro
         {
             get { return FormBorderStyle == FormBorderStyle.None; }
             set { FormBorderStyle = value ? FormBorderStyle.None : FormBorderStyle.Sizable; }
+        }
+
+        /// <summary>
+        /// Maximizing fills the working area of the screen the window is on, as a window without
+        /// a title bar is kept off the task bar, and restoring puts back the bounds it had;
+        /// minimizing is left to the system.
+        /// </summary>
+        public new FormWindowState WindowState
+        {
+            get { return (base.WindowState == FormWindowState.Minimized) ? FormWindowState.Minimized : window_state; }
+            set
+            {
+                if (value == FormWindowState.Minimized)
+                {
+                    base.WindowState = value;
+                }
+                else if (value != window_state)
+                {
+                    if (value == FormWindowState.Maximized)
+                    {
+                        normal_bounds = Bounds;
+                        Bounds = Screen.FromControl(this).WorkingArea;
+                    }
+                    else
+                    {
+                        Bounds = normal_bounds;
+                    }
+                    window_state = value;
+                }
+            }
         }
 
         public void Form_Movement_Handle(Control handle)

@@ -82,7 +82,7 @@ namespace ValsaTro
 		private void SetButtons()
         {
 			// An autoscan value of "1" starts the folder timer and shows only the Stop button.
-			// Otherwise Process Batch stays disabled until a file is opened.
+			// Otherwise the timer stops and Process Batch stays disabled until a file is opened.
 			if (autoscan == "1") {
 				btnStopScan.Visible = true;
 				btnProcessBatch.Visible = false;
@@ -91,6 +91,7 @@ namespace ValsaTro
 				btnStopScan.Visible = false;
 				btnProcessBatch.Visible = true;
 				btnProcessBatch.Enabled = false;
+				Timer1.Enabled = false;
 			}
 		}
 

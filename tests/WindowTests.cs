@@ -9,20 +9,21 @@ namespace ValsaTro.Tests
     public class WindowTests
     {
         [Fact]
-        public void Maximize_then_restore_moves_the_window_buttons_down_and_back()
+        public void Maximize_then_restore_changes_the_window_state_and_moves_the_window_buttons_down_and_back()
         {
             App.Settings();
             frmMain main = App.Start();
+            System.Drawing.Rectangle normal = main.Bounds;
             Control[] buttons = { (Control)App.Get(main, "btnMinimize"), (Control)App.Get(main, "btnMaximize"), (Control)App.Get(main, "btnExit") };
 
             App.Call(main, "btnMaximize_Click", buttons[1], EventArgs.Empty);
-            App.Pump(() => main.WindowState == FormWindowState.Maximized, 5000);
             Assert.Equal(FormWindowState.Maximized, main.WindowState);
+            Assert.Equal(System.Windows.Forms.Screen.FromControl(main).WorkingArea, main.Bounds);
             Assert.All(buttons, b => Assert.Equal(6, b.Top));
 
             App.Call(main, "btnMaximize_Click", buttons[1], EventArgs.Empty);
-            App.Pump(() => main.WindowState == FormWindowState.Normal, 5000);
             Assert.Equal(FormWindowState.Normal, main.WindowState);
+            Assert.Equal(normal, main.Bounds);
             Assert.All(buttons, b => Assert.Equal(0, b.Top));
             App.Close(main);
         }
