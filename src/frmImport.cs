@@ -81,16 +81,19 @@ namespace ValsaTro
 
 		private void SetButtons()
         {
-			// An autoscan value of "1" starts the folder timer and shows only the Stop button.
-			// Otherwise the timer stops and Process Batch stays disabled until a file is opened.
+			// An autoscan value of "1" starts the folder timer and shows only the Stop button, with
+			// Process Batch enabled for Begin Scanning after a stop. Otherwise the timer stops and
+			// Process Batch reads "Process Batch" and stays disabled until a file is opened.
 			if (autoscan == "1") {
 				btnStopScan.Visible = true;
 				btnProcessBatch.Visible = false;
+				btnProcessBatch.Enabled = true;
 				Timer1.Enabled = true;
 			} else {
 				btnStopScan.Visible = false;
 				btnProcessBatch.Visible = true;
 				btnProcessBatch.Enabled = false;
+				btnProcessBatch.Text = "Process Batch";
 				Timer1.Enabled = false;
 			}
 		}
@@ -736,10 +739,11 @@ namespace ValsaTro
 
 			List<string> fileNames = new List<string>();
 			DirectoryInfo dir = new DirectoryInfo(path);
-			FileInfo[] fileInfo = dir.GetFiles("*.REQ");
+			// The .REQ extension is matched in any case, as Windows does on its own.
+			FileInfo[] fileInfo = dir.GetFiles();
 			foreach (FileInfo fi in fileInfo)
             {
-				fileNames.Add(fi.Name);
+				if (fi.Extension.ToUpper() == ".REQ") fileNames.Add(fi.Name);
 			}
 
 			return fileNames.ToArray();

@@ -36,11 +36,14 @@ namespace ValsaTro.Tests
 
         // The file choice the Open File click makes. Mono's Open dialog, driven from a test,
         // hangs on its Open button when it starts in a busy shared folder (its last folder is
-        // kept in ~/.mono), so the chosen file is set as the click's handler sets it.
+        // kept in ~/.mono), so the chosen file is set as the click's handler sets it, and the
+        // handler's switch to manual mode is run.
         static void OpenFile(frmImport frm, string file)
         {
             Set(frm, "Data", App.Call(frm, "ReadFileText", file));
             Set(frm, "Filename", file);
+            Set(frm, "autoscan", "0");
+            App.Call(frm, "SetButtons");
             frm.btnProcessBatch.Enabled = true;
         }
 
@@ -126,12 +129,17 @@ namespace ValsaTro.Tests
             string dir = NewDir();
             string[] r = { Ref(), Ref(), Ref() };
             File.WriteAllText(Path.Combine(dir, "A.REQ"), Rec("1", "2001", "SALE", "10.00", r[0]) + "\r\n");
-            File.WriteAllText(Path.Combine(dir, "B.REQ"), Rec("1", "2001", "SALE", "11.00", r[1]) + "\r\n");
-            App.Settings(() => { cConfiguration.AutoScan = "1"; cConfiguration.ReqPath = dir; });
+            File.WriteAllText(Path.Combine(dir, "b.req"), Rec("1", "2001", "SALE", "11.00", r[1]) + "\r\n");
+            // Scanning is switched on in Options over a manual session.
+            App.Settings();
             frmMain main = App.SignIn();
+            frmDlgOptions options = ScreenTests.Options(main);
+            options.cmbAutoScan.SelectedIndex = 1;
+            options.txtReqPath.Text = dir;
+            options.btnOK.PerformClick();
             frmImport frm = App.WaitFor<frmImport>(main);
             Func<string, bool> done = name => File.Exists(Path.Combine(dir, name + ".RPT")) && !File.Exists(Path.Combine(dir, name + ".REQ"))
-                && !File.Exists(Path.Combine(dir, name + ".HLD"));
+                && !File.Exists(Path.Combine(dir, name.ToLower() + ".req")) && !File.Exists(Path.Combine(dir, name + ".HLD"));
 
             Assert.Empty(App.Dialogs(() => App.Pump(() => done("A") && done("B"), 15000)));
             foreach (string[] x in new[] { new[] { "A", r[0] }, new[] { "B", r[1] } })
@@ -148,9 +156,15 @@ namespace ValsaTro.Tests
             File.WriteAllText(Path.Combine(dir, "C.REQ"), Rec("1", "2001", "SALE", "12.00", r[2]) + "\r\n");
             App.Pump(() => false, 4000);
             Assert.True(File.Exists(Path.Combine(dir, "C.REQ")));
+            Assert.True(frm.btnProcessBatch.Enabled, "Begin Scanning is disabled");
             frm.btnProcessBatch.PerformClick();
             App.Dialogs(() => App.Pump(() => done("C"), 8000));
             Assert.True(done("C"));
+
+            // Opening a file by hand after a stop goes back to manual mode and its button text.
+            frm.btnStopScan.PerformClick();
+            OpenFile(frm, Path.Combine(dir, "C.ANS"));
+            Assert.Equal("Process Batch", frm.btnProcessBatch.Text);
             App.Close(main);
         }
 

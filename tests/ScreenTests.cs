@@ -39,7 +39,7 @@ namespace ValsaTro.Tests
             App.Close(main);
         }
 
-        static frmDlgOptions Options(frmMain main)
+        internal static frmDlgOptions Options(frmMain main)
         {
             App.Call(main, "optionsToolStripMenuItem_Click", null, EventArgs.Empty);
             return App.WaitFor<frmDlgOptions>(main);
