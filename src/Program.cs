@@ -127,6 +127,36 @@ namespace ValsaTro
             }
         }
 
+        /// <summary>
+        /// Stacks rows from y down: each label (null for none) at the left margin, each control beside
+        /// the widest label, both centred on the row. Returns the y below the last row.
+        /// </summary>
+        protected int StackRows(Label[] labels, Control[] boxes, int y)
+        {
+            int x = 0;
+            foreach (Label lbl in labels)
+            {
+                if (lbl != null)
+                {
+                    x = Math.Max(x, lbl.PreferredWidth);
+                }
+            }
+            x += 20 + 10;   // left margin, then a gap after the widest label
+
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                int height = boxes[i].Height;
+                if (labels[i] != null)
+                {
+                    height = Math.Max(height, labels[i].Height);
+                    labels[i].Location = new Point(20, y + (height - labels[i].Height) / 2);
+                }
+                boxes[i].Location = new Point(x, y + (height - boxes[i].Height) / 2);
+                y += height + 6;
+            }
+            return y;
+        }
+
         public void WriteLeft(DrawItemEventArgs e, System.Drawing.Font font, System.Drawing.Brush pencolor, string text, int x, int y)
         {
             e.Graphics.DrawString(text, font, pencolor, x, y);

@@ -52,35 +52,10 @@ namespace ValsaTro
 		// boxes line up beside the widest label, and OK and Cancel sit under the boxes.
 		public override void OnFontChange()
 		{
-			Label[] labels = { lblAutoScan, lblReqPath, lblReportOption, lblOutputFormat, lblDecimalOption, lblTransactionDelay, null };
-			Control[] boxes = { cmbAutoScan, txtReqPath, cmbReportOption, cmbOutputFormat, cmbDecimalOption, txtTransactionDelay, btnOK };
-			int x = 0;
-			int y = lblFontLarger.Bottom + 6;
-
-			foreach (Label lbl in labels)
-			{
-				if (lbl != null)
-				{
-					x = Math.Max(x, lbl.PreferredWidth);
-				}
-			}
-			x += 20 + 10;	// left margin, then a gap after the widest label
-
-			for (int i = 0; i < boxes.Length; i++)
-			{
-				int height = boxes[i].Height;
-				if (labels[i] != null)
-				{
-					height = Math.Max(height, labels[i].Height);
-					labels[i].Location = new Point(20, y + (height - labels[i].Height) / 2);
-				}
-				else
-				{
-					y += 6;
-				}
-				boxes[i].Location = new Point(x, y + (height - boxes[i].Height) / 2);
-				y += height + 6;
-			}
+			int y = StackRows(new Label[] { lblAutoScan, lblReqPath, lblReportOption, lblOutputFormat, lblDecimalOption, lblTransactionDelay },
+				new Control[] { cmbAutoScan, txtReqPath, cmbReportOption, cmbOutputFormat, cmbDecimalOption, txtTransactionDelay },
+				lblFontLarger.Bottom + 6);
+			btnOK.Location = new Point(cmbAutoScan.Left, y + 6);
 			btnCancel.Location = new Point(btnOK.Right + 6, btnOK.Top);
 
 			// The folder box keeps its width in characters; keep it inside the screen.

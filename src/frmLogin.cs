@@ -46,22 +46,8 @@ namespace ValsaTro
 		// so that the grown or shrunk controls do not overlap.
 		public override void OnFontChange()
 		{
-			Label[] labels = { lblUserName, lblPassword, null, null };
-			Control[] boxes = { txtUserName, txtPassword, chkRemember, btnLogin };
-			int x = 20 + Math.Max(lblUserName.PreferredWidth, lblPassword.PreferredWidth) + 10;
-			int y = 20;
-
-			for (int i = 0; i < boxes.Length; i++)
-			{
-				int height = boxes[i].Height;
-				if (labels[i] != null)
-				{
-					height = Math.Max(height, labels[i].Height);
-					labels[i].Location = new Point(20, y + (height - labels[i].Height) / 2);
-				}
-				boxes[i].Location = new Point(x, y + (height - boxes[i].Height) / 2);
-				y += height + 6;
-			}
+			StackRows(new Label[] { lblUserName, lblPassword, null, null },
+				new Control[] { txtUserName, txtPassword, chkRemember, btnLogin }, 20);
 		}
 
 		private void btnLogin_Click(object sender, EventArgs e)
