@@ -140,13 +140,14 @@ namespace ValsaTro
         }
         /// <summary>
         /// Uses the same button-to-index mapping as the three-choice case of Choice, plus an
-        /// optional name/value table. Nothing is logged here.
+        /// optional name/value table; with fewer choices the buttons past the last are hidden.
+        /// Nothing is logged here.
         /// </summary>
         public static int ChoiceWithGrid(string message, List<string> choices, Dictionary<string, string> gridfields, string title = "", int height = 0, int width = 0, double fontsize = 0)
         {
             if (choices != null)
             {
-                if (choices.Count < 4)
+                if (choices.Count > 0 && choices.Count < 4)
                 {
                     using (frmDialog frm = new frmDialog(message, title, height, width, fontsize))
                     {
@@ -171,8 +172,10 @@ namespace ValsaTro
                             }
                         }
                         frm.btnYes.Text = choices[0];
-                        frm.btnOk.Text = choices[1];
-                        frm.btnNo.Text = choices[2];
+                        frm.btnOk.Text = choices.ElementAtOrDefault(1);
+                        frm.btnOk.Visible = choices.Count > 1;
+                        frm.btnNo.Text = choices.ElementAtOrDefault(2);
+                        frm.btnNo.Visible = choices.Count > 2;
                         switch (frm.ShowDialog())
                         {
                             case DialogResult.Yes:

@@ -37,8 +37,8 @@ namespace ValsaTro
         public string MagneticStripe;
 
         /// <summary>
-        /// The selected site id is kept in the Tag of the main form's site label. A missing label
-        /// or a non-string Tag yields "" instead of throwing.
+        /// The selected site id is kept in the Tag of the main form's site label. A missing label,
+        /// an empty Tag (no site chosen yet) or a non-string Tag yields "" instead of throwing.
         /// </summary>
         public string Current_Site_Id
         {
@@ -46,7 +46,7 @@ namespace ValsaTro
             {
                 try
                 {
-                    return (string)MainForm.lblSiteID.Tag;
+                    return (string)MainForm.lblSiteID.Tag ?? "";
                 }
                 catch
                 {
@@ -381,22 +381,36 @@ namespace ValsaTro
         // Creates an instance of the form indicated if it is not already there, and adds it to the list of instantiated forms
         private void create_new_form(object sender, DoWorkEventArgs e)
         {
-            // Runs on a worker thread. The type is looked up by the exact name given, which must
-            // be the upper-case key, and it must have a constructor taking cGlobal.
-            frmEmbeddableForm frm = (frmEmbeddableForm)Activator.CreateInstance(Available_Forms[new_Embedded_Form_Name], new object[] { this });
+            // Runs on a worker thread, for the name handed to RunWorkerAsync. The type is looked up
+            // by the exact name given, which must be the upper-case key, and it must have a
+            // constructor taking cGlobal.
+            string name = (string)e.Argument;
+            frmEmbeddableForm frm = (frmEmbeddableForm)Activator.CreateInstance(Available_Forms[name], new object[] { this });
             // Swipe watchers are attached once when the screen is created, so cached screens are
             // not hooked again.
             capture.Initialize_MagSwipe_Watchers(frm);
-            // Stored under the upper-cased name, while the lookup above and show_embedded_form use
-            // it as given. A lower-case name is therefore found only if it is upper case already.
-            Instantiated_Forms.Add(new_Embedded_Form_Name.ToUpper(), frm);
-
-            e.Result = 0;
+            // Handed back to the UI thread, which caches it under the upper-cased name, while the
+            // lookup above and show_embedded_form use it as given. A lower-case name is therefore
+            // found only if it is upper case already.
+            e.Result = new KeyValuePair<string, frmEmbeddableForm>(name.ToUpper(), frm);
         }
 
         // Decides whether the form is accessible to the application / user
         private void show_embedded_form(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A finished build is cached here, on the UI thread. If another screen was asked for
+            // while it was being built, that one is built next and shown in its place.
+            if (e != null && e.Error == null)
+            {
+                KeyValuePair<string, frmEmbeddableForm> built = (KeyValuePair<string, frmEmbeddableForm>)e.Result;
+                Instantiated_Forms.Add(built.Key, built.Value);
+                if (!Instantiated_Forms.ContainsKey(new_Embedded_Form_Name))
+                {
+                    workerFormBuilder.RunWorkerAsync(new_Embedded_Form_Name);
+                    return;
+                }
+            }
+
             // A missing key means creation failed or the name is unknown. Either way the session
             // is cleared and an error screen is shown.
             if (Instantiated_Forms.ContainsKey(new_Embedded_Form_Name))
@@ -461,11 +475,11 @@ namespace ValsaTro
             if (!Instantiated_Forms.ContainsKey(new_Embedded_Form_Name))
             {
                 Embed(Instantiated_Forms["FRMPLEASEWAIT"]);
-                // While a build is running, a second request changes new_Embedded_Form_Name, and
-                // the running build uses whichever name it reads.
+                // While a build is running, a second request only changes new_Embedded_Form_Name;
+                // the running build's completion starts the build for it.
                 if (!workerFormBuilder.IsBusy)
                 {
-                    workerFormBuilder.RunWorkerAsync();
+                    workerFormBuilder.RunWorkerAsync(new_Embedded_Form_Name);
                 }
             }
             else
@@ -517,7 +531,8 @@ namespace ValsaTro
             if (evt.MagStripe.Trim().Length > 0)
             {
                 MagneticStripe = evt.MagStripe.Trim();
-                MessageBox.Show(MagneticStripe);
+                // The card data is kept, but only its shape is shown: every digit is masked.
+                MessageBox.Show(System.Text.RegularExpressions.Regex.Replace(MagneticStripe, "[0-9]", "*"));
             }
         }
     }

@@ -143,7 +143,7 @@ namespace ValsaTro
             {
                 TextBox txt = (TextBox)ctrl;
 
-                // Append onto text if there is no selected portion of text
+                // Replaces the selected text, or goes in at the caret when nothing is selected
                 if (txt.SelectionLength > 0)
                 {
                     int pos = txt.SelectionStart + s.Length;
@@ -152,15 +152,16 @@ namespace ValsaTro
                 }
                 else
                 {
-                    txt.Text += s;
-                    txt.SelectionStart = txt.Text.Length;
+                    int pos = txt.SelectionStart + s.Length;
+                    txt.Text = txt.Text.Insert(txt.SelectionStart, s);
+                    txt.SelectionStart = pos;
                 }
             }
             else if ((ctrl is ComboBox) && (((ComboBox)ctrl).DropDownStyle != ComboBoxStyle.DropDownList))
             {
                 ComboBox combo = (ComboBox)ctrl;
 
-                // Append onto text if there is no selected portion of text
+                // Replaces the selected text, or goes in at the caret when nothing is selected
                 if (combo.SelectionLength > 0)
                 {
                     int pos = combo.SelectionStart + s.Length;
@@ -169,15 +170,16 @@ namespace ValsaTro
                 }
                 else
                 {
-                    combo.Text += s;
-                    combo.SelectionStart = combo.Text.Length;
+                    int pos = combo.SelectionStart + s.Length;
+                    combo.Text = combo.Text.Insert(combo.SelectionStart, s);
+                    combo.SelectionStart = pos;
                 }
             }
         }
 
         /// <summary>
         /// The encrypted start is two keys. The first was already typed into the box, so it is
-        /// removed if it sits just before the caret.
+        /// removed if it sits just before the caret, and the caret stays where it was.
         /// </summary>
         private void Remove_Most_Recent_Zero()
         {
@@ -192,8 +194,11 @@ namespace ValsaTro
                 {
                     if (temp.Substring(txt.SelectionStart - 1, 1) == "0")
                     {
+                        int caret = txt.SelectionStart - 1;
                         temp = temp.Remove(txt.SelectionStart - 1, 1);
                         txt.Text = temp;
+                        // Setting Text moves the caret to the start; it goes back where the zero was.
+                        txt.SelectionStart = caret;
                     }
                 }
             }
@@ -206,8 +211,11 @@ namespace ValsaTro
                 {
                     if (temp.Substring(combo.SelectionStart - 1, 1) == "0")
                     {
+                        int caret = combo.SelectionStart - 1;
                         temp = temp.Remove(combo.SelectionStart - 1, 1);
                         combo.Text = temp;
+                        // Setting Text moves the caret to the start; it goes back where the zero was.
+                        combo.SelectionStart = caret;
                     }
                 }
             }

@@ -92,11 +92,12 @@ namespace ValsaTro
         }
 
         /// <summary>
-        /// The finalizer runs Dispose so an undisposed instance still closes its mutex handle.
+        /// The finalizer closes the mutex handle of an undisposed instance. It runs on the
+        /// finalizer thread, which does not own the mutex, so it does not release it.
         /// </summary>
         ~cSingleInstance()
         {
-            Dispose();
+            _Mutex.Close();
         }
 
         #endregion

@@ -62,6 +62,7 @@ namespace ValsaTro
             if (fontsize > 0)
             {
                 this.Font = new System.Drawing.Font(this.Font.FontFamily, (float)fontsize);
+                lblMessage.Font = this.Font;
             }
             else
             {
@@ -78,7 +79,7 @@ namespace ValsaTro
                 }
                 this.Font = new System.Drawing.Font(this.Font.FontFamily, fontsizeNew);
                 // lblMessage has its own designer font, so it only follows this.Font when it is
-                // assigned here.
+                // assigned, here and in the branch above.
                 lblMessage.Font = this.Font;
             }
         }

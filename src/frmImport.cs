@@ -132,7 +132,7 @@ namespace ValsaTro
 					Data = ReadFileText(fname);
 					Filename = fname;
 					REQ.Text = Data;
-					sbStatusBar.Text = "File " + fname + " Loaded!";
+					toolStripStatusLabel1.Text = "File " + fname + " Loaded!";
 					// Opening a file by hand switches the form to manual mode, and Process Batch
 					// is enabled only after a file has loaded.
 					this.Invoke((MethodInvoker)(()=>{
@@ -864,10 +864,12 @@ namespace ValsaTro
 
 		/// <summary>
 		/// The Stop button is disabled while a scan pass runs, so a pass finishes all listed files
-		/// before the user can stop the timer.
+		/// before the user can stop the timer. A tick that comes meanwhile (ProcessData's DoEvents
+		/// lets one through) is skipped, so passes never nest.
 		/// </summary>
 		private void Timer1_Tick(System.Object sender, System.EventArgs e)
         {
+			if (!btnStopScan.Enabled) return;
 			btnStopScan.Enabled = false;
 			auto_scan(cConfiguration.ReqPath);
 			btnStopScan.Enabled = true;
@@ -1108,14 +1110,16 @@ namespace ValsaTro
 						curtime = twozeros(hour) + ":" + twozeros(minute) + ":" + twozeros(second);
 					}
 
-					if (outputfile == "E")
+					// With no answer file ("0") the records are still read in the E layout.
+					if (outputfile == "E" || outputfile == "")
                     {
 						flds = lines[n].Split(new char[] { '|' });
 					}
                     else
                     {
 						// Quoted CSV is walked one character at a time into a fixed array of 30
-						// slots. An unquoted line is split on commas instead.
+						// slots; fields past the 30th are dropped. An unquoted line is split on
+						// commas instead.
 						if (lines[n].IndexOf("\"") > -1)
                         {
 							pos = 1;
@@ -1125,7 +1129,7 @@ namespace ValsaTro
 								flds[i] = "";
 							}
 							i = 0;
-							while (i <= 30 && pos < lines[n].Length)
+							while (i < 30 && pos < lines[n].Length)
                             {
 								c = slimcd_batch.VB6Mid(lines[n], pos, 1);
 								if (c == "\"")
@@ -1179,7 +1183,7 @@ namespace ValsaTro
 					amount = "";
 					address = "";
 					zip = "";
-					if (outputfile == "E")
+					if (outputfile == "E" || outputfile == "")
                     {
 						ptr = flds.Length;
 
@@ -1381,9 +1385,9 @@ namespace ValsaTro
 
 						OutputRecord.recordid           = InputRecord.recordid;
 						OutputRecord.gateid             = "0";
-						// Until a reply arrives, last4 holds the first four characters of the
+						// Until a reply arrives, last4 holds the last four characters of the
 						// account number. A reply with enough fields overwrites it.
-						OutputRecord.last4              = slimcd_batch.VB6Left(InputRecord.accountnumber, 4);
+						OutputRecord.last4              = slimcd_batch.VB6Right(InputRecord.accountnumber, 4);
 						OutputRecord.approved           = "U";
 						OutputRecord.authcode           = "";
 						OutputRecord.declinereason      = "";
@@ -1725,7 +1729,7 @@ namespace ValsaTro
 				}
 			}
             REQ.Enabled = true;
-			Cursor.Current = Cursors.WaitCursor;
+			Cursor.Current = Cursors.Default;
 		}
 
 

@@ -412,9 +412,15 @@ namespace ValsaTro
 
 		private bool ValidateFields()
 		{
-			// Both date boxes must parse with DateTime.Parse or this throws. An equal start and
-			// end is rejected as well, not only a reversed range.
-			if (DateTime.Parse(txtStartDate.Text) >= DateTime.Parse(txtEndDate.Text))
+			// Both date boxes must hold a date. An equal start and end is rejected as well, not
+			// only a reversed range.
+			DateTime start, end;
+			if (!DateTime.TryParse(txtStartDate.Text, out start) || !DateTime.TryParse(txtEndDate.Text, out end))
+			{
+				MessageBox.Show("Start and end date must be valid dates.");
+				return false;
+			}
+			else if (start >= end)
 			{
 				MessageBox.Show("Start date must be before end date.");
 				return false;
@@ -497,7 +503,7 @@ namespace ValsaTro
 			string Out = "";
 			
 			this.Text = "SLIM Batch - Reading Returns";
-			sbStatusBar.Text = Filename.ToUpper();
+			toolStripStatusLabel1.Text = Filename.ToUpper();
        
 			HttpPostReply reply = new HttpPostReply();
 
@@ -690,9 +696,11 @@ namespace ValsaTro
 
 			xdoc = null;
 
-			// Runs on success, "no records" and error alike: the next load pre-fills the start
-			// date with this run's end date, even when the call failed.
-			cConfiguration.StoredStartDate = enddate;
+			// Only a run the service answered with Success (records or "no records") moves the
+			// next start date to this run's end date; after a failed call that range is fetched
+			// again.
+			if (slimcd_batch.VB6Left(result, 1) == "Y" || result == "N*No records")
+				cConfiguration.StoredStartDate = enddate;
 			if (sNewGateid != "")
 				cConfiguration.StoredGateID = sNewGateid;
 			cUtilities.Save("");

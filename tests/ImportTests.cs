@@ -53,7 +53,7 @@ namespace ValsaTro.Tests
         }
 
         // Runs ProcessData without report (mode 0) on the records, answering any message box;
-        // returns the .ANS lines.
+        // returns the .ANS lines, or null when there is no .ANS file.
         static string[] Process(frmImport frm, params string[] records)
         {
             string file = Path.Combine(NewDir(), "RULES.REQ");
@@ -61,7 +61,8 @@ namespace ValsaTro.Tests
             File.WriteAllText(file, data);
             Set(frm, "Data", data);
             App.Dialogs(() => App.Call(frm, "ProcessData", file, 0));
-            return File.ReadAllLines(Path.ChangeExtension(file, ".ANS"));
+            string ans = Path.ChangeExtension(file, ".ANS");
+            return File.Exists(ans) ? File.ReadAllLines(ans) : null;
         }
 
         static string Between(string text, string from, string to)
@@ -106,7 +107,7 @@ namespace ValsaTro.Tests
             Assert.All(ans, a => Assert.Equal(8, a.Length));
             Assert.Equal(new[] { "1", Posted(r[0]).gateid.ToString(), "6789", "Y", "A" + (Posted(r[0]).gateid % 100000).ToString("D5"), "", r[0], Posted(r[0]).token }, ans[0]);
             Assert.Equal(new[] { "2", Posted(r[1]).gateid.ToString(), "6789", "N", "", "DECLINED", r[1], "" }, ans[1]);
-            Assert.Equal(new[] { "3", "0", "0001", "E", "", "SiteID not found", r[2], "" }, ans[2]);
+            Assert.Equal(new[] { "3", "0", "6789", "E", "", "SiteID not found", r[2], "" }, ans[2]);
             Assert.Equal(new[] { "4", "Y", r[3] }, new[] { ans[3][0], ans[3][3], ans[3][6] });
 
             string rpt = File.ReadAllText(Path.ChangeExtension(file, ".RPT"));
@@ -128,25 +129,35 @@ namespace ValsaTro.Tests
         {
             string dir = NewDir();
             string[] r = { Ref(), Ref(), Ref() };
-            File.WriteAllText(Path.Combine(dir, "A.REQ"), Rec("1", "2001", "SALE", "10.00", r[0]) + "\r\n");
-            File.WriteAllText(Path.Combine(dir, "b.req"), Rec("1", "2001", "SALE", "11.00", r[1]) + "\r\n");
+            // Five records at a second each: a file takes longer than the 3 s timer.
+            Func<string, string> five = first => string.Join("\r\n", Enumerable.Range(1, 5).Select(n => Rec(n.ToString(), "2001", "SALE", "10.00", n == 1 ? first : Ref()))) + "\r\n";
+            File.WriteAllText(Path.Combine(dir, "A.REQ"), five(r[0]));
+            File.WriteAllText(Path.Combine(dir, "b.req"), five(r[1]));
             // Scanning is switched on in Options over a manual session.
             App.Settings();
             frmMain main = App.SignIn();
             frmDlgOptions options = ScreenTests.Options(main);
             options.cmbAutoScan.SelectedIndex = 1;
             options.txtReqPath.Text = dir;
+            options.txtTransactionDelay.Text = "1";
             options.btnOK.PerformClick();
             frmImport frm = App.WaitFor<frmImport>(main);
             Func<string, bool> done = name => File.Exists(Path.Combine(dir, name + ".RPT")) && !File.Exists(Path.Combine(dir, name + ".REQ"))
                 && !File.Exists(Path.Combine(dir, name.ToLower() + ".req")) && !File.Exists(Path.Combine(dir, name + ".HLD"));
 
-            Assert.Empty(App.Dialogs(() => App.Pump(() => done("A") && done("B"), 15000)));
+            // Windows delivers the scan timer's tick again inside ProcessData's DoEvents, which
+            // Mono holds back for the same timer: one such tick is sent by hand during the pass.
+            Timer again = new Timer { Interval = 5000 };
+            again.Tick += (s, e) => { again.Stop(); App.Call(frm, "Timer1_Tick", frm, EventArgs.Empty); };
+            again.Start();
+            Assert.Empty(App.Dialogs(() => App.Pump(() => done("A") && done("B"), 30000)));
+            again.Dispose();
             foreach (string[] x in new[] { new[] { "A", r[0] }, new[] { "B", r[1] } })
             {
                 Assert.True(done(x[0]), x[0]);
                 string[] ans = File.ReadAllLines(Path.Combine(dir, x[0] + ".ANS"));
-                Assert.Equal(new[] { "1", "Y", x[1] }, new[] { ans.Single().Split('|')[0], ans[0].Split('|')[3], ans[0].Split('|')[6] });
+                Assert.Equal(new[] { "1", x[1] }, new[] { ans[0].Split('|')[0], ans[0].Split('|')[6] });
+                Assert.Equal(new[] { "Y", "Y", "Y", "Y", "Y" }, ans.Select(l => l.Split('|')[3]));   // each file whole: passes do not nest
                 Assert.Contains(x[1], Between(File.ReadAllText(Path.Combine(dir, x[0] + ".RPT")), "** Approved Listing **", "** Processing Totals **"));
             }
 
@@ -242,6 +253,12 @@ namespace ValsaTro.Tests
             Assert.Equal(new[] { "Y", "Y", "Y", "E" }, ans.Select(l => l.Split('|')[3]));
             Assert.Equal("SiteID not found", ans[3].Split('|')[5]);
             Assert.Equal(new[] { "2003", "76" }, new[] { slimcd_batch.SiteID, slimcd_batch.PriceID });   // the last match stays chosen
+
+            // With no answer file the records are still posted.
+            cConfiguration.OutputFormat = "0";
+            string r5 = Ref();
+            Assert.Null(Process(frm, Rec("5", "2001", "SALE", "1.00", r5)));
+            Assert.Equal(2001, Posted(r5).siteid);
             App.Close(main);
         }
     }

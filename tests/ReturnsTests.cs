@@ -83,6 +83,8 @@ namespace ValsaTro.Tests
             Assert.Equal("75", ticket.Text);
 
             string file = NewFile();
+            Fill(r, "2026-12-0x", "2026-12-05", "", file);
+            Assert.Equal(new[] { "Start and end date must be valid dates." }, Ok(r));
             Fill(r, "2026-12-05", "2026-12-05", "", file);
             Assert.Equal(new[] { "Start date must be before end date." }, Ok(r));
             Fill(r, "2026-12-06", "2026-12-01", "", file);
@@ -109,6 +111,7 @@ namespace ValsaTro.Tests
             cConfiguration.SlimCD_Trans_URL = "http://127.0.0.1:" + global::Gateway.GatewayServer.FreePort();
             Fill(r, "2026-12-01", "2026-12-06", "", file);
             Assert.Equal(new[] { "E*Error Calling Web Service." }, Ok(r));
+            Assert.Equal("2025-01-02", cConfiguration.StoredStartDate);   // the failed range is fetched again next time
 
             Assert.Equal("earlier run\r\n", File.ReadAllText(file));
             Assert.Equal("0", cConfiguration.StoredGateID);

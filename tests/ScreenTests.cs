@@ -13,8 +13,12 @@ namespace ValsaTro.Tests
         {
             App.Settings();
             frmMain main = App.SignIn();
+            // About is asked for while Returns is still being built (its completion not yet run).
+            main.Global.ShowForm("FRMRETURNS");
+            System.Threading.Thread.Sleep(1500);
             App.Call(main, "aboutToolStripMenuItem_Click", null, EventArgs.Empty);
             frmAbout about = App.WaitFor<frmAbout>(main);
+            Assert.True(main.Global.Instantiated_Forms.ContainsKey("FRMRETURNS"));
             Assert.Equal("ValsaTro", about.lblProgramName.Text);
             Assert.Equal("1.0", about.lblProgramVersion.Text);
 

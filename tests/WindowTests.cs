@@ -28,18 +28,21 @@ namespace ValsaTro.Tests
             App.Close(main);
         }
 
-        // Types keys into the login screen's user name box through the watchers cGlobal attaches
-        // to each screen, then runs the loop until the end-of-swipe ticks run out.
-        static List<string> Swipe(frmMain main, string keys)
+        // Types keys (WM_CHAR, as the window system delivers them) into the login screen's user
+        // name box, which holds text and a caret position first, through the watchers cGlobal
+        // attaches to each screen, then runs the loop until the end-of-swipe ticks run out.
+        static List<string> Swipe(frmMain main, string keys, string text = "", int caret = 0)
         {
             TextBox box = ((frmLogin)App.Screen(main)).txtUserName;
             main.Activate();
             box.Focus();
             App.Pump(() => box.Focused, 5000);
             Assert.True(box.Focused);
+            box.Text = text;
+            box.Select(caret, 0);
             return App.Dialogs(() =>
             {
-                foreach (char c in keys) App.Call(box, "OnKeyPress", new KeyPressEventArgs(c));
+                foreach (char c in keys) App.Call(box, "WndProc", Message.Create(box.Handle, 0x0102, (IntPtr)c, IntPtr.Zero));
                 App.Pump(() => !main.Global.capture.Capturing, 5000);
                 App.Pump(() => false, 200);
             });
@@ -51,7 +54,7 @@ namespace ValsaTro.Tests
             App.Settings();
             frmMain main = App.Start();
             List<string> shown = Swipe(main, ";4111111111111111=2512?");
-            Assert.Equal(new[] { ";4111111111111111=2512?" }, shown);
+            Assert.Equal(new[] { ";****************=****?" }, shown);   // the card data is not shown
             Assert.Equal(";4111111111111111=2512?", main.Global.MagneticStripe);
             Assert.Equal("", ((frmLogin)App.Screen(main)).txtUserName.Text);
             App.Close(main);
@@ -66,6 +69,11 @@ namespace ValsaTro.Tests
             Assert.Empty(shown);
             Assert.Null(main.Global.MagneticStripe);
             Assert.Equal("%B12;34", ((frmLogin)App.Screen(main)).txtUserName.Text);
+
+            // "0" then "2" typed fast inside the text begin an encrypted track; when it times out
+            // they go back where they were typed.
+            Assert.Empty(Swipe(main, "02", "ab", 1));
+            Assert.Equal("a02b", ((frmLogin)App.Screen(main)).txtUserName.Text);
             App.Close(main);
         }
 
@@ -83,6 +91,10 @@ namespace ValsaTro.Tests
             Assert.False(answer);
             App.Dialogs(() => answer = FlatDialog.Confirmation("Delete it?", "Confirm"), Press(Keys.Return));
             Assert.True(answer);
+
+            float size = 0;
+            App.Dialogs(() => FlatDialog.Announcement("Saved.", "Note", 0, 0, 20), f => { size = ((frmDialog)f).lblMessage.Font.Size; f.DialogResult = DialogResult.OK; });
+            Assert.Equal(20f, size);   // a size given by the caller reaches the message
         }
 
         [Fact]
@@ -94,6 +106,13 @@ namespace ValsaTro.Tests
             foreach (string button in new[] { "btnYes", "btnOk", "btnNo" })
                 App.Dialogs(() => chosen.Add(FlatDialog.Choice("What now?", options)), f => ((Button)App.Get(f, button)).PerformClick());
             Assert.Equal(new[] { 0, 1, 2 }, chosen);
+
+            // With two choices and a table the third button is hidden.
+            bool noShown = true;
+            App.Dialogs(() => chosen.Add(FlatDialog.ChoiceWithGrid("Which file?", new List<string> { "Keep", "Delete" }, new Dictionary<string, string> { { "File", "A.REQ" } })),
+                f => { noShown = ((Button)App.Get(f, "btnNo")).Visible; ((Button)App.Get(f, "btnOk")).PerformClick(); });
+            Assert.Equal(1, chosen[3]);
+            Assert.False(noShown);
 
             int none = 0;
             List<string> shown = App.Dialogs(() => none = FlatDialog.Choice("What now?", new List<string>()));
