@@ -430,6 +430,11 @@ namespace ValsaTro
 				MessageBox.Show("You must select an output file name.");
 				return false;
 			}
+			else if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(txtOutputFileName.Text))))
+			{
+				MessageBox.Show("The output file's folder does not exist.");
+				return false;
+			}
 			return true;
 		}
 

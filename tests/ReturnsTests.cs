@@ -91,6 +91,8 @@ namespace ValsaTro.Tests
             Assert.Equal(new[] { "Start date must be before end date." }, Ok(r));
             Fill(r, "2026-12-01", "2026-12-06", "", "");
             Assert.Equal(new[] { "You must select an output file name." }, Ok(r));
+            Fill(r, "2026-12-01", "2026-12-06", "", Path.Combine(App.Work, "no-such-folder", "R.TXT"));
+            Assert.Equal(new[] { "The output file's folder does not exist." }, Ok(r));
             Assert.False(File.Exists(file));
             Assert.Equal("0", cConfiguration.StoredGateID);
             App.Close(main);
