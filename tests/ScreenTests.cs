@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ValsaTro.Tests
 {
-    /// <summary>About, Home and Options as the main window opens them (issue 5).</summary>
+    /// <summary>About, Home and Options as the main window opens them.</summary>
     public class ScreenTests
     {
         [Fact]

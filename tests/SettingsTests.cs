@@ -3,7 +3,7 @@ using Xunit;
 
 namespace ValsaTro.Tests
 {
-    /// <summary>The settings file as cUtilities writes and reads it (issue 3).</summary>
+    /// <summary>The settings file as cUtilities writes and reads it.</summary>
     public class SettingsTests
     {
         static string Tag(string tag) { return cUtilities.XMLExtract(File.ReadAllText(App.SettingsFile), tag, null); }

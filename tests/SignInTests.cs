@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ValsaTro.Tests
 {
-    /// <summary>Sign in, sites and logout against the gateway stand-in (issue 4).</summary>
+    /// <summary>Sign in, sites and logout against the gateway stand-in.</summary>
     public class SignInTests
     {
         static ToolStripItem[] Sites(frmMain main) { return ((ContextMenuStrip)App.Get(main, "mnuSites")).Items.Cast<ToolStripItem>().ToArray(); }

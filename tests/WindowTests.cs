@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ValsaTro.Tests
 {
-    /// <summary>Window buttons, card swipe and flat dialogs (issue 2).</summary>
+    /// <summary>Window buttons, card swipe and flat dialogs.</summary>
     public class WindowTests
     {
         [Fact]
