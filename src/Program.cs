@@ -164,10 +164,9 @@ namespace ValsaTro
 
         public void WriteRight(DrawItemEventArgs e, System.Drawing.Font font, System.Drawing.Brush pencolor, string text, int x, int y)
         {
-            System.Drawing.SizeF ctrl_size = new System.Drawing.SizeF();
-            ctrl_size = e.Graphics.MeasureString(text, font);
+            System.Drawing.SizeF text_size = e.Graphics.MeasureString(text, font);
             // Right-aligns by ending the text at x: moving the start left by the measured width.
-            int newx = x - (int)ctrl_size.Width;
+            int newx = x - (int)text_size.Width;
             WriteLeft(e, font, pencolor, text, newx, y);
         }
 
@@ -201,12 +200,12 @@ namespace ValsaTro
 
         public System.Drawing.Font Change_Form_Font_Size(float  new_size)
         {
-            return new System.Drawing.Font(Font.FontFamily, (float)new_size, Font.Style);
+            return new System.Drawing.Font(Font.FontFamily, new_size, Font.Style);
         }
 
         public void Change_Font_Sizes(Control.ControlCollection controls, int new_size, bool is_main_form=false)
         {
-            Label large_ctrl = null; // to hold the last label we find for calculating form font width and height
+            Label last_label = null; // to hold the last label we find for calculating form font width and height
 
             // Subclasses get a hook before any control is touched and another after every font and
             // size has been updated.
@@ -226,7 +225,7 @@ namespace ValsaTro
                 }
                 if (ctrl is Label)
                 {
-                    large_ctrl = (Label)ctrl;
+                    last_label = (Label)ctrl;
 
                     if (non_resizing_controls.Contains(ctrl.Name.ToUpper()) == false)
                     {
@@ -293,14 +292,14 @@ namespace ValsaTro
             }
 
             // determine our fonts width and height
-            if (large_ctrl != null)
+            if (last_label != null)
             {
-                // large_ctrl is the last Label met at this level only, after its own font was set,
+                // last_label is the last Label met at this level only, after its own font was set,
                 // so the cell size reflects the latest scaled label. Levels without a label leave
                 // the previous values untouched; since nested calls run first, the outermost level
                 // with a label wins.
-                CurrentFontWidth = large_ctrl.CreateGraphics().MeasureString("_", large_ctrl.Font).ToSize().Width;
-                CurrentFontHeight = large_ctrl.CreateGraphics().MeasureString("|", large_ctrl.Font).ToSize().Height;
+                CurrentFontWidth = last_label.CreateGraphics().MeasureString("_", last_label.Font).ToSize().Width;
+                CurrentFontHeight = last_label.CreateGraphics().MeasureString("|", last_label.Font).ToSize().Height;
             }
 
             if (is_main_form)
@@ -405,17 +404,15 @@ namespace ValsaTro
             int _initial_width = txt.CreateGraphics().MeasureString("_", txt.Font).ToSize().Width;
             int _initial_height = txt.CreateGraphics().MeasureString("|", txt.Font).ToSize().Height;
             // Ratios are taken with the old font before it changes, so the box keeps the same
-            // number of character cells. The names are crossed: _width_multiplier is rows from
-            // Height and _height_multiplier is columns from Width, and each is applied to the
-            // matching measure below.
-            float _width_multiplier = (float)txt.Height / (float)_initial_height;
-            float _height_multiplier = (float)txt.Width / (float)_initial_width;
+            // number of character cells: rows from Height and columns from Width.
+            float _height_multiplier = (float)txt.Height / _initial_height;
+            float _width_multiplier = (float)txt.Width / _initial_width;
 
             txt.Font = Change_Font_Size(txt, new_size);
             int width = txt.CreateGraphics().MeasureString("_", txt.Font).ToSize().Width;
             int height = txt.CreateGraphics().MeasureString("|", txt.Font).ToSize().Height;
-            txt.Height = (int)(_width_multiplier * height);
-            txt.Width = (int)(_height_multiplier * width);
+            txt.Height = (int)(_height_multiplier * height);
+            txt.Width = (int)(_width_multiplier * width);
             // test to see if our string is going to fit on a line
             if (txt.Width > this.Width - (width * 4))
             {
