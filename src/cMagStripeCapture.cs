@@ -43,8 +43,8 @@ namespace ValsaTro
         public int TickMax = 10;
         public string MagStripe = "";        // store the magnetic card scan
         public char TrackType = 'N';         // N=none, C=clear, E=encrypted
-        public char Previous_Character = (char)32;
-        public char Previous_Previous_Character = (char)32;
+        public char Previous_Character = ' ';
+        public char Previous_Previous_Character = ' ';
         public bool Capturing = false;
         public delSwipeComplete OnSwipeComplete = null;
 
@@ -75,7 +75,7 @@ namespace ValsaTro
             Capturing = false;
             TickCount = 0;
             // Previous_Previous_Character is left unchanged here.
-            Previous_Character = (char)32;
+            Previous_Character = ' ';
         }
 
         // 10 TIMES PER SECOND EVENT HANDLER ... USED FOR SEPARATING TElECOMMUNICATION STYLE SYSTEM DATA FROM HUMAN SCANS
@@ -225,8 +225,7 @@ namespace ValsaTro
         {
             int count = 0;
 
-            char[] temp = s.ToCharArray();
-            foreach (char t in temp)
+            foreach (char t in s)
             {
                 if (t == ch)
                 {
@@ -246,8 +245,8 @@ namespace ValsaTro
                     return magstripe.StartsWith("02") && magstripe.EndsWith("03");
                 case 'C':
                     {
-                        int starts_count = count_char(';', magstripe) + count_char((char)0x25, magstripe);
-                        int ends_count = count_char((char)0x3F, magstripe);
+                        int starts_count = count_char(';', magstripe) + count_char('%', magstripe);
+                        int ends_count = count_char('?', magstripe);
                         return ((magstripe.Trim().StartsWith(";") || (magstripe.Trim().StartsWith("%") && magstripe.Trim().EndsWith("?")))
                             && (starts_count == ends_count));
                     }
@@ -285,7 +284,7 @@ namespace ValsaTro
             {
                 // Capture starts on a start character, or on the second key of an encrypted prefix
                 // right after the first.
-                if ((e.KeyChar == ';') || (e.KeyChar == (char)0x25) || ((e.KeyChar == (char)0x32) && (Previous_Character == (char)0x30)))
+                if ((e.KeyChar == ';') || (e.KeyChar == '%') || ((e.KeyChar == '2') && (Previous_Character == '0')))
                 {
                     Capturing = true;
                     e.Handled = true;
@@ -294,7 +293,7 @@ namespace ValsaTro
                     // 0x7E25423F is (~%B?)		// 0x254042 is (%B)
                     // 0x7E23423F is (~#B?)		// 0x234042 is (#B)
 
-                    if (e.KeyChar == (char)0x32)
+                    if (e.KeyChar == '2')
                     {
                         TrackType = 'E';
                         MagStripe = "02";
