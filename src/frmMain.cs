@@ -168,7 +168,7 @@ namespace ValsaTro
         {
             // The name and version come from the executable's file version info, so changing them
             // means changing the assembly attributes.
-            g.ProgramName = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductName; ;
+            g.ProgramName = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductName;
             g.ProgramVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductVersion;
             lblProgramTitle.Text = g.ProgramName;
             lblProgramVersion.Text = g.ProgramVersion;
@@ -367,7 +367,7 @@ namespace ValsaTro
         {
             var settingsDefaultSiteId = 0;
             lblSiteID.Visible = false;
-            lblSiteID2.Visible = false;
+            lblSiteDropDown.Visible = false;
             mnuSites.Items.Clear();
             slimcd_batch.siteid_list.Clear();
             slimcd_batch.sitename_list.Clear();
@@ -568,7 +568,7 @@ namespace ValsaTro
                     {
                         // Compares against the stored default site id, not against the current
                         // site id. When nothing matches, the first item is selected instead.
-                        if (((System.Windows.Forms.ToolStripMenuItem)mnuSites.Items[i]).Tag.Equals(settingsDefaultSiteId.ToString()))
+                        if (mnuSites.Items[i].Tag.Equals(settingsDefaultSiteId.ToString()))
                         {
                             defaultSiteIndex = i;
                         }
@@ -587,7 +587,7 @@ namespace ValsaTro
 
             // The drop-down arrow is shown only when there is more than one site to choose from.
             lblSiteID.Visible = (mnuSites.Items.Count > 0);
-            lblSiteID2.Visible = (mnuSites.Items.Count > 1);
+            lblSiteDropDown.Visible = (mnuSites.Items.Count > 1);
         }
         private void SiteMenuItemClicked(object sender, EventArgs e)
         {
@@ -632,9 +632,9 @@ namespace ValsaTro
             lblSiteID.ContextMenuStrip.Show(Control.MousePosition);
         }
 
-        private void lblSiteID2_Click(object sender, EventArgs e)
+        private void lblSiteDropDown_Click(object sender, EventArgs e)
         {
-            lblSiteID2.ContextMenuStrip.Show(Control.MousePosition);
+            lblSiteDropDown.ContextMenuStrip.Show(Control.MousePosition);
         }
 
 
@@ -666,7 +666,7 @@ namespace ValsaTro
             Global.ShowForm("FRMDLGOPTIONS");
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void importToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // in case invoked from form != "FRMIMPORT"
             Global.Previous_Embedded_Form_Name = Global.Current_Embedded_Form_Name;
@@ -688,7 +688,7 @@ namespace ValsaTro
             Global.UserSettings.Clear();
             Global.Sites.Clear();
             lblSiteID.Visible = false;
-            lblSiteID2.Visible = false;
+            lblSiteDropDown.Visible = false;
             Global.ShowForm("FRMLOGIN");
         }
         

@@ -21,9 +21,9 @@ namespace ValsaTro
         private System.Windows.Forms.Button btnLogout;
         private System.Windows.Forms.Button btnOptions;
         private System.Windows.Forms.ContextMenuStrip mnuSites;
-        private System.Windows.Forms.Label lblSiteID2;
+        private System.Windows.Forms.Label lblSiteDropDown;
         public System.Windows.Forms.Label lblSiteID;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem importToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem optionsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem returnsToolStripMenuItem;
 
@@ -61,7 +61,7 @@ namespace ValsaTro
             this.pnlHeader = new System.Windows.Forms.Panel();
             this.picIcon = new System.Windows.Forms.PictureBox();
             this.pnlSwish = new System.Windows.Forms.Panel();
-            this.lblSiteID2 = new System.Windows.Forms.Label();
+            this.lblSiteDropDown = new System.Windows.Forms.Label();
             this.mnuSites = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.lblSiteID = new System.Windows.Forms.Label();
             this.btnExit = new System.Windows.Forms.PictureBox();
@@ -76,7 +76,7 @@ namespace ValsaTro
             this.btnOptions = new System.Windows.Forms.Button();
             this.btnLogout = new System.Windows.Forms.Button();
             this.mnuMain = new System.Windows.Forms.MenuStrip();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.importToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.returnsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.pnlWorkspace = new System.Windows.Forms.Panel();
             this.pnlTitle.SuspendLayout();
@@ -150,7 +150,7 @@ namespace ValsaTro
             // pnlSwish
             // 
             this.pnlSwish.BackgroundImage = global::ValsaTro.Properties.Resources.swish;
-            this.pnlSwish.Controls.Add(this.lblSiteID2);
+            this.pnlSwish.Controls.Add(this.lblSiteDropDown);
             this.pnlSwish.Controls.Add(this.lblSiteID);
             this.pnlSwish.Controls.Add(this.btnExit);
             this.pnlSwish.Controls.Add(this.btnMaximize);
@@ -162,20 +162,20 @@ namespace ValsaTro
             this.pnlSwish.Size = new System.Drawing.Size(340, 60);
             this.pnlSwish.TabIndex = 5;
             // 
-            // lblSiteID2
+            // lblSiteDropDown
             // 
-            this.lblSiteID2.BackColor = System.Drawing.Color.Transparent;
-            this.lblSiteID2.ContextMenuStrip = this.mnuSites;
-            this.lblSiteID2.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblSiteID2.Image = global::ValsaTro.Properties.Resources.dropdown;
-            this.lblSiteID2.Location = new System.Drawing.Point(319, 32);
-            this.lblSiteID2.Margin = new System.Windows.Forms.Padding(3);
-            this.lblSiteID2.Name = "lblSiteID2";
-            this.lblSiteID2.Size = new System.Drawing.Size(17, 18);
-            this.lblSiteID2.TabIndex = 7;
-            this.lblSiteID2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.lblSiteID2.Visible = false;
-            this.lblSiteID2.Click += new System.EventHandler(this.lblSiteID2_Click);
+            this.lblSiteDropDown.BackColor = System.Drawing.Color.Transparent;
+            this.lblSiteDropDown.ContextMenuStrip = this.mnuSites;
+            this.lblSiteDropDown.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblSiteDropDown.Image = global::ValsaTro.Properties.Resources.dropdown;
+            this.lblSiteDropDown.Location = new System.Drawing.Point(319, 32);
+            this.lblSiteDropDown.Margin = new System.Windows.Forms.Padding(3);
+            this.lblSiteDropDown.Name = "lblSiteDropDown";
+            this.lblSiteDropDown.Size = new System.Drawing.Size(17, 18);
+            this.lblSiteDropDown.TabIndex = 7;
+            this.lblSiteDropDown.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lblSiteDropDown.Visible = false;
+            this.lblSiteDropDown.Click += new System.EventHandler(this.lblSiteDropDown_Click);
             // 
             // mnuSites
             // 
@@ -317,7 +317,7 @@ namespace ValsaTro
             this.mnuMain.BackColor = System.Drawing.Color.WhiteSmoke;
             this.mnuMain.Dock = System.Windows.Forms.DockStyle.None;
             this.mnuMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
+            this.importToolStripMenuItem,
             this.returnsToolStripMenuItem});
             this.mnuMain.Location = new System.Drawing.Point(4, 5);
             this.mnuMain.Name = "mnuMain";
@@ -326,12 +326,12 @@ namespace ValsaTro
             this.mnuMain.Text = "menuStrip1";
             this.mnuMain.Visible = false;
             // 
-            // toolStripMenuItem1
+            // importToolStripMenuItem
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(55, 20);
-            this.toolStripMenuItem1.Text = "Import";
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            this.importToolStripMenuItem.Name = "importToolStripMenuItem";
+            this.importToolStripMenuItem.Size = new System.Drawing.Size(55, 20);
+            this.importToolStripMenuItem.Text = "Import";
+            this.importToolStripMenuItem.Click += new System.EventHandler(this.importToolStripMenuItem_Click);
             // 
             // returnsToolStripMenuItem
             // 
