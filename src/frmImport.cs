@@ -118,8 +118,6 @@ namespace ValsaTro
 
         private void btnOpenFile_Click(System.Object sender, System.EventArgs e)
         {
-			string filepath = string.Empty;
-
 			using (OpenFileDialog openFileDialog1 = new OpenFileDialog()) {
 				openFileDialog1.Filter = ".REQ Files (*.REQ)|*.REQ;*.CSV|All Files (*.*)|*.*";
 				openFileDialog1.FilterIndex = 2;
@@ -217,8 +215,7 @@ namespace ValsaTro
 
 			System.Threading.Thread.Sleep(tdelay * 1000);
 
-			SlimCD.HttpPostReply rp = new SlimCD.HttpPostReply();
-			rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
+			SlimCD.HttpPostReply rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
 
 			string result = rp.recvdata;
 
@@ -445,19 +442,17 @@ namespace ValsaTro
 			System.Threading.Thread.Sleep(tdelay * 1000);
 
 			string callURL = cConfiguration.SlimCD_Trans_URL + "/soft/check_terminal.asp";
-			SlimCD.HttpPostReply rp = new SlimCD.HttpPostReply();
-			rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
+			SlimCD.HttpPostReply rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
 
 			string sResponse = rp.recvdata;
-			string sCSVResponse = sResponse;
 
 			// The record ID and the client reference are copied before parsing so that the answer
 			// line can be matched back to its input row even when the reply is unusable.
 			OutputRecord.recordid = InputRecord.recordid;
 			OutputRecord.client_transref = InputRecord.client_transref;
 
-			sResponse = parse_results_batchformat(sResponse, OutputRecord);
-			return sCSVResponse;
+			parse_results_batchformat(sResponse, OutputRecord);
+			return sResponse;
 		}
 
 		/// <summary>
@@ -472,7 +467,7 @@ namespace ValsaTro
 			int i = 0;
 			string[] sCredit_Error = null;
 			string sResult = "";
-			string sResultsLetter = "";
+			string sAuthText = "";
 			string retval = "";
 
 			OutputRecord.gateid =         "0";
@@ -530,11 +525,11 @@ namespace ValsaTro
 			if (sResult == "Y" || sResult == "B")
             {
 				OutputRecord.approved = "Y";
-				sResultsLetter = slimcd_batch.VB6Mid(sResults[0], 2);
-				i = sResultsLetter.Length;
+				sAuthText = slimcd_batch.VB6Mid(sResults[0], 2);
+				i = sAuthText.Length;
 				// The last two characters of the first field are dropped from the auth code, which
 				// matches the AVS/CVV tail handled in parse_results.
-				OutputRecord.authcode = slimcd_batch.VB6Left(sResultsLetter, i - 2);
+				OutputRecord.authcode = slimcd_batch.VB6Left(sAuthText, i - 2);
 				retval = "Y";
 			}
             else if (sResult == "N")
@@ -643,8 +638,7 @@ namespace ValsaTro
 
 			string callURL = cConfiguration.SlimCD_Trans_URL + "/wswebservices/transact.asmx/CloseBatch";
 
-			SlimCD.HttpPostReply rp = new SlimCD.HttpPostReply();
-			rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
+			SlimCD.HttpPostReply rp = SlimCD.Utility.HttpPost(callURL, sData, 60, Global.getProxy(), false);
 
 			string result = rp.recvdata;
 
@@ -656,7 +650,6 @@ namespace ValsaTro
 		/// </summary>
 		private string twozeros(string str)
         {
-			str = "00" + str;
 			return slimcd_batch.VB6Right("00" + str, 2);
 		}
 
@@ -788,17 +781,17 @@ namespace ValsaTro
 		/// </summary>
 		private void ProcessFile(string filename)
         {
-			string filename1 = "";
+			string heldfile = "";
 
 			// The file name is upper-cased before the extension is swapped, so every file written
 			// from it has an upper-case name; the folder is kept as it is.
-			filename1 = UpperName(filename).Replace(".REQ", ".HLD");
+			heldfile = UpperName(filename).Replace(".REQ", ".HLD");
 
-			DeleteFile(filename1);
+			DeleteFile(heldfile);
 
-			File.Move(filename, filename1);
+			File.Move(filename, heldfile);
 
-			Data = ReadFileText(filename1);
+			Data = ReadFileText(heldfile);
 			REQ.Text = "Reading: " + filename;
 
 			if (Data != "")
@@ -810,7 +803,7 @@ namespace ValsaTro
 
 			// The held copy is removed once processing ends, so each dropped file is processed
 			// only once.
-			DeleteFile(filename1);
+			DeleteFile(heldfile);
 
             lblStatus.Text = "Please Select File/Open";
         }
@@ -925,11 +918,10 @@ namespace ValsaTro
 			string c = "";
 			int ptr = 0;
 			string clerk = "";
-			string outputfile = "";
-			string outputfile_tmp = "";
-			string reportfile = "";
+			string answerlayout = "";
+			string answerfile = "";
+			string answerfile_tmp = "";
 			string temp = "";
-			string curdt = "";
 			DateTime dt = default(DateTime);
 			string curdate = "";
 			string curtime = "";
@@ -949,10 +941,10 @@ namespace ValsaTro
 			switch (cConfiguration.OutputFormat)
             {
 				case "0":
-					outputfile = "";
+					answerlayout = "";
 					break;
 				case "1":
-					outputfile = "E";
+					answerlayout = "E";
 					break;
 				default:
 					MessageBox.Show("Please select an output option.");
@@ -975,37 +967,37 @@ namespace ValsaTro
 			if (reportbodyfile.ToUpper().IndexOf(".RPT") < 0) reportbodyfile = reportbodyfile + ".RPT";
 			DeleteFile(reportbodyfile);
 
-			StreamWriter oStream1 = null;
-			StreamWriter oStream2 = null;
+			StreamWriter reportStream = null;
+			StreamWriter answerStream = null;
 			if (mode > 0)
             {
-				oStream1 = new StreamWriter(reportbodyfile);
-				if (oStream1 == null)
+				reportStream = new StreamWriter(reportbodyfile);
+				if (reportStream == null)
                 {
 					mode = 0;
 				}
                 else
                 {
-					oStream1.WriteLine("");
-					oStream1.WriteLine("Batch Processing Report for: " + Filename);
-					oStream1.WriteLine("Formatted for Landscape printing");
-					oStream1.WriteLine("");
-					oStream1.WriteLine("** Run Log for Each Transaction **");
+					reportStream.WriteLine("");
+					reportStream.WriteLine("Batch Processing Report for: " + Filename);
+					reportStream.WriteLine("Formatted for Landscape printing");
+					reportStream.WriteLine("");
+					reportStream.WriteLine("** Run Log for Each Transaction **");
 				}
 			}
 
-			outputfile_tmp = UpperName(Filename).Replace(".REQ", ".ANS");
-			if (outputfile_tmp.ToUpper().IndexOf(".ANS") < 0) outputfile_tmp = outputfile_tmp + ".ANS";
+			answerfile = UpperName(Filename).Replace(".REQ", ".ANS");
+			if (answerfile.ToUpper().IndexOf(".ANS") < 0) answerfile = answerfile + ".ANS";
 			// Answers are first written to a .ZZZ file and moved to .ANS only after the loop ends,
 			// so a folder watcher never sees a half-written .ANS file.
-			reportfile = UpperName(outputfile_tmp).Replace(".ANS", ".ZZZ");
-			if (outputfile != "")
+			answerfile_tmp = UpperName(answerfile).Replace(".ANS", ".ZZZ");
+			if (answerlayout != "")
             {
-				oStream2 = new StreamWriter(reportfile);
+				answerStream = new StreamWriter(answerfile_tmp);
 			}
             else
             {
-				DeleteFile(outputfile_tmp);
+				DeleteFile(answerfile);
 			}
 
 			string dashes = "";
@@ -1046,9 +1038,9 @@ namespace ValsaTro
 			dashes += "|";
 			if (mode > 0)
             {
-				oStream1.WriteLine("|---" + dashes);
-				oStream1.WriteLine("|Y/N" + titleline);
-				oStream1.WriteLine("|---" + dashes);
+				reportStream.WriteLine("|---" + dashes);
+				reportStream.WriteLine("|Y/N" + titleline);
+				reportStream.WriteLine("|---" + dashes);
 			}
 
 			sales_attempted_total = 0.0;
@@ -1091,15 +1083,14 @@ namespace ValsaTro
 				}
 
 				if (len > 0) {
-					if (outputfile == "B" || outputfile == "L")
+					if (answerlayout == "B" || answerlayout == "L")
                     {
-					oStream2.WriteLine(lines[n]);
+					answerStream.WriteLine(lines[n]);
 				}
 
-					if (outputfile == "L" || outputfile == "S" || outputfile == "SL")
+					if (answerlayout == "L" || answerlayout == "S" || answerlayout == "SL")
                     {
-						curdt = System.DateTime.Now.ToString();
-						dt = System.Convert.ToDateTime(curdt.ToString());
+						dt = System.DateTime.Now;
 						year = dt.Year.ToString();
 						month = dt.Month.ToString();
 						day = dt.Day.ToString();
@@ -1111,7 +1102,7 @@ namespace ValsaTro
 					}
 
 					// With no answer file ("0") the records are still read in the E layout.
-					if (outputfile == "E" || outputfile == "")
+					if (answerlayout == "E" || answerlayout == "")
                     {
 						flds = lines[n].Split(new char[] { '|' });
 					}
@@ -1124,12 +1115,12 @@ namespace ValsaTro
                         {
 							pos = 1;
 							flds = new string[30];
-							for (i = 0; i < 30; i++)
+							for (i = 0; i < flds.Length; i++)
                             {
 								flds[i] = "";
 							}
 							i = 0;
-							while (i < 30 && pos < lines[n].Length)
+							while (i < flds.Length && pos < lines[n].Length)
                             {
 								c = slimcd_batch.VB6Mid(lines[n], pos, 1);
 								if (c == "\"")
@@ -1183,7 +1174,7 @@ namespace ValsaTro
 					amount = "";
 					address = "";
 					zip = "";
-					if (outputfile == "E" || outputfile == "")
+					if (answerlayout == "E" || answerlayout == "")
                     {
 						ptr = flds.Length;
 
@@ -1282,7 +1273,7 @@ namespace ValsaTro
 									// number gets ".00", so "12" becomes "12.00".
 									if (cConfiguration.DecimalOption == "0")
                                     {
-                                        string strTemp = temp.ToString();
+                                        string strTemp = temp;
                                         if (strTemp.IndexOf(".") == -1)
 										{
 											if (!(strTemp.Length > 2))
@@ -1294,7 +1285,7 @@ namespace ValsaTro
 									}
                                     else
                                     {
-										string strTemp = temp.ToString();
+										string strTemp = temp;
 										if (strTemp.IndexOf(".") == -1)
                                         {
 											InputRecord.amount = strTemp + ".00";
@@ -1343,7 +1334,7 @@ namespace ValsaTro
                                     {
 										if (cConfiguration.DecimalOption == "0")
                                         {
-											var strTemp = temp.ToString();
+											var strTemp = temp;
 											if (strTemp.IndexOf(".") == -1)
                                             {
 												if (!(strTemp.Length > 2))
@@ -1355,7 +1346,7 @@ namespace ValsaTro
                                         }
                                         else
                                         {
-											var strTemp = temp.ToString();
+											var strTemp = temp;
 											if (strTemp.IndexOf(".") == -1)
 											{
 												InputRecord.salestax = strTemp + ".00";
@@ -1396,13 +1387,13 @@ namespace ValsaTro
 
 						if (transtype != "")
                         {
-							int siteid_pos1 = 0;
+							int siteid_found = 0;
 							// A record's SiteID must be the current site or one in siteid_list. A
 							// match switches the global SiteID and PriceID, and later records keep
 							// that choice.
 							if (InputRecord.SiteID == slimcd_batch.SiteID)
                             {
-								siteid_pos1 = 1;
+								siteid_found = 1;
 							}
                             else
                             {
@@ -1412,7 +1403,7 @@ namespace ValsaTro
                                     {
 										slimcd_batch.SiteID = InputRecord.SiteID;
 										slimcd_batch.PriceID = slimcd_batch.priceid_list[i];
-										siteid_pos1 = 1;
+										siteid_found = 1;
 										break;
 									}
 								}
@@ -1420,7 +1411,7 @@ namespace ValsaTro
 							// Records for an unknown site are not posted. They are written as
 							// errors, and a message box appears only in manual mode so that
 							// automatic scanning never blocks.
-							if (siteid_pos1 == 0)
+							if (siteid_found == 0)
                             {
 								OutputRecord.approved = "E";
 								OutputRecord.declinereason = "SiteID not found";
@@ -1461,15 +1452,15 @@ namespace ValsaTro
 					if (transtype != "")
                     {
 						string reportaccount = "";
-						if (outputfile == "Y" || outputfile == "B")
+						if (answerlayout == "Y" || answerlayout == "B")
                         {
-							oStream2.WriteLine(out2);
+							answerStream.WriteLine(out2);
 						}
-                        else if (outputfile == "L")
+                        else if (answerlayout == "L")
                         {
-							oStream2.WriteLine("\"" + curdate + "\",\"" + curtime + "\"," + out2);
+							answerStream.WriteLine("\"" + curdate + "\",\"" + curtime + "\"," + out2);
 						}
-                        else if (outputfile == "S" || outputfile == "SL")
+                        else if (answerlayout == "S" || answerlayout == "SL")
                         {
 							if (approved == "Y" || approved == "B")
                             {
@@ -1481,14 +1472,14 @@ namespace ValsaTro
 								authcode = "";
 							}
 
-							if (outputfile == "S")
+							if (answerlayout == "S")
                             {
-								oStream2.WriteLine(lines[n] + ",\"" + SlimID + "\",\"" + approved + "\",\"" + authcode + "\",\"" + errmsg + "\",\"" + AVS + "\",\"" + cvv2reply + "\"");
+								answerStream.WriteLine(lines[n] + ",\"" + SlimID + "\",\"" + approved + "\",\"" + authcode + "\",\"" + errmsg + "\",\"" + AVS + "\",\"" + cvv2reply + "\"");
 							}
-                            else if (outputfile == "SL")
+                            else if (answerlayout == "SL")
                             {
 
-								oStream2.WriteLine(lines[n] + ",\"" + SlimID + "\",\"" + approved + "\",\"" + authcode + "\",\"" + errmsg + "\",\"" + AVS + "\",\"" + cvv2reply + "\",\"" + curdate + "\",\"" + curtime + "\"");
+								answerStream.WriteLine(lines[n] + ",\"" + SlimID + "\",\"" + approved + "\",\"" + authcode + "\",\"" + errmsg + "\",\"" + AVS + "\",\"" + cvv2reply + "\",\"" + curdate + "\",\"" + curtime + "\"");
 							}
 
 
@@ -1499,11 +1490,11 @@ namespace ValsaTro
 							}
 
 						}
-                        else if (outputfile == "E")
+                        else if (answerlayout == "E")
                         {
 							// Pipe characters are removed from free-text fields so that each
 							// answer line always keeps exactly eight pipe-separated fields.
-							oStream2.WriteLine(
+							answerStream.WriteLine(
 								OutputRecord.recordid +
 								"|" +
 								OutputRecord.gateid +
@@ -1607,7 +1598,7 @@ namespace ValsaTro
 						}
 						if (mode > 0)
                         {
-							oStream1.WriteLine("| " + approved + " " + out3);
+							reportStream.WriteLine("| " + approved + " " + out3);
 						}
 					} // if transcode <> ""
 					else
@@ -1616,27 +1607,27 @@ namespace ValsaTro
                         {
 							MessageBox.Show("Unsupported transaction type:" + transtype);
 						}
-						if (outputfile == "Y" || outputfile == "B")
+						if (answerlayout == "Y" || answerlayout == "B")
                         {
-							oStream2.WriteLine("\"N\"");
+							answerStream.WriteLine("\"N\"");
 						}
-                        else if (outputfile == "L")
+                        else if (answerlayout == "L")
                         {
-							oStream2.WriteLine("\"" + curdate + "\",\"" + curtime + "\",\"N\"");
+							answerStream.WriteLine("\"" + curdate + "\",\"" + curtime + "\",\"N\"");
 						}
-                        else if (outputfile == "S")
+                        else if (answerlayout == "S")
                         {
-							oStream2.WriteLine(lines[n] + ",\"" + 0.ToString() + "\",\"N\",\"\",\"" + "Unsupported transaction type:" + transtype + "\",\"", (object)"\"\"");
+							answerStream.WriteLine(lines[n] + ",\"" + 0.ToString() + "\",\"N\",\"\",\"" + "Unsupported transaction type:" + transtype + "\",\"", (object)"\"\"");
 						}
-                        else if (outputfile == "SL")
+                        else if (answerlayout == "SL")
                         {
-							oStream2.WriteLine(lines[n] + ",\"" + 0.ToString() + "\",\"N\",\"\",\"" + "Unsupported transaction type:" + transtype + "\",\"\",\"\",\"" + curdate + "\",\"" + curtime + "\"");
+							answerStream.WriteLine(lines[n] + ",\"" + 0.ToString() + "\",\"N\",\"\",\"" + "Unsupported transaction type:" + transtype + "\",\"\",\"\",\"" + curdate + "\",\"" + curtime + "\"");
 						}
 						if (errors != "") errors += "\r\n";
 						errors = errors + "Unsupported transaction, line " + (n + 1).ToString() + ", type:" + transtype;
 						if (mode > 0)
                         {
-							oStream1.WriteLine("| E " + format_report(InputRecord.recordid, InputRecord.client_transref, transtype, amount, InputRecord.accountnumber, SlimID, "Error: Unsupported"));
+							reportStream.WriteLine("| E " + format_report(InputRecord.recordid, InputRecord.client_transref, transtype, amount, InputRecord.accountnumber, SlimID, "Error: Unsupported"));
 						}
 					}
 				} // if len>0
@@ -1659,69 +1650,69 @@ namespace ValsaTro
             AmRunning = false;
 			// The finished .ZZZ file replaces any existing .ANS file. The old file is deleted
 			// first because File.Move cannot overwrite.
-			if (outputfile != "")
+			if (answerlayout != "")
             {
-				oStream2.Close();
-				DeleteFile(outputfile_tmp);
-				File.Move(reportfile, outputfile_tmp);
+				answerStream.Close();
+				DeleteFile(answerfile);
+				File.Move(answerfile_tmp, answerfile);
             }
 			if (mode > 0)
             {
-				oStream1.WriteLine("|---" + dashes);
+				reportStream.WriteLine("|---" + dashes);
 				if (errors != "")
                 {
-					oStream1.WriteLine("");
-					oStream1.WriteLine("");
-					oStream1.WriteLine("** Error Information **");
-					oStream1.WriteLine(errors);
+					reportStream.WriteLine("");
+					reportStream.WriteLine("");
+					reportStream.WriteLine("** Error Information **");
+					reportStream.WriteLine(errors);
 				}
-				oStream1.WriteLine("");
-				oStream1.WriteLine("");
-				oStream1.WriteLine("** Declined Listing **");
-				oStream1.WriteLine(dashes);
-				oStream1.WriteLine(titleline);
-				oStream1.WriteLine(dashes);
+				reportStream.WriteLine("");
+				reportStream.WriteLine("");
+				reportStream.WriteLine("** Declined Listing **");
+				reportStream.WriteLine(dashes);
+				reportStream.WriteLine(titleline);
+				reportStream.WriteLine(dashes);
 				if (reportbody_decline != "")
                 {
-					oStream1.WriteLine(reportbody_decline);
+					reportStream.WriteLine(reportbody_decline);
 				}
-				oStream1.WriteLine(dashes);
-				oStream1.WriteLine("");
+				reportStream.WriteLine(dashes);
+				reportStream.WriteLine("");
 				
-				oStream1.WriteLine("");
-				oStream1.WriteLine("** Approved Listing **");
-				oStream1.WriteLine(dashes);
-				oStream1.WriteLine(titleline);
-				oStream1.WriteLine(dashes);
+				reportStream.WriteLine("");
+				reportStream.WriteLine("** Approved Listing **");
+				reportStream.WriteLine(dashes);
+				reportStream.WriteLine(titleline);
+				reportStream.WriteLine(dashes);
 				if (reportbody != "")
                 {
-					oStream1.WriteLine(reportbody);
+					reportStream.WriteLine(reportbody);
 				}
-				oStream1.WriteLine(dashes);
-				oStream1.WriteLine("");
-				oStream1.WriteLine("");				
+				reportStream.WriteLine(dashes);
+				reportStream.WriteLine("");
+				reportStream.WriteLine("");				
 				
-				oStream1.WriteLine("** Processing Totals **");
+				reportStream.WriteLine("** Processing Totals **");
 				
-				oStream1.WriteLine("");
+				reportStream.WriteLine("");
 				// The totals use the "C" format, so the currency symbol and separators follow the
 				// machine's culture settings.
-				oStream1.WriteLine("  Total Attempted Sales: " + sales_attempted_cnt.ToString().PadLeft(5) + "  For: " + sales_attempted_total.ToString("C"));
-				oStream1.WriteLine("Total Attempted Refunds: " + credit_cnt.ToString().PadLeft(5) + "  For: " + credits_total.ToString("C"));
-				oStream1.WriteLine("");
-				oStream1.WriteLine("         Approved Sales: " + sales_approved_cnt.ToString().PadLeft(5) + "  For: " + sales_approved_total.ToString("C"));
-				oStream1.WriteLine("       Approved Refunds: " + credits_approved_cnt.ToString().PadLeft(5) + "  For: " + credits_approved_total.ToString("C"));
+				reportStream.WriteLine("  Total Attempted Sales: " + sales_attempted_cnt.ToString().PadLeft(5) + "  For: " + sales_attempted_total.ToString("C"));
+				reportStream.WriteLine("Total Attempted Refunds: " + credit_cnt.ToString().PadLeft(5) + "  For: " + credits_total.ToString("C"));
+				reportStream.WriteLine("");
+				reportStream.WriteLine("         Approved Sales: " + sales_approved_cnt.ToString().PadLeft(5) + "  For: " + sales_approved_total.ToString("C"));
+				reportStream.WriteLine("       Approved Refunds: " + credits_approved_cnt.ToString().PadLeft(5) + "  For: " + credits_approved_total.ToString("C"));
 				// Net approved subtracts approved refunds from approved sales. For example, 10.00
 				// in sales and 3.00 in refunds gives 7.00.
-				oStream1.WriteLine("           Net Approved: " + (sales_approved_cnt + credits_approved_cnt).ToString().PadLeft(5) + "  For: " + (sales_approved_total - credits_approved_total).ToString("C"));
-				oStream1.WriteLine("");
-				oStream1.WriteLine("         Declined Sales: " + sales_declined_cnt.ToString().PadLeft(5) + "  For: " + sales_declined_total.ToString("C"));
-				oStream1.WriteLine("       Declined Refunds: " + credits_declined_cnt.ToString().PadLeft(5) + "  For: " + credits_declined_total.ToString("C"));
-				oStream1.WriteLine("");
-				oStream1.WriteLine("     Other Transactions: " + other_cnt.ToString().PadLeft(5) + "  For: " + other_total.ToString("C"));
-				oStream1.WriteLine("");
+				reportStream.WriteLine("           Net Approved: " + (sales_approved_cnt + credits_approved_cnt).ToString().PadLeft(5) + "  For: " + (sales_approved_total - credits_approved_total).ToString("C"));
+				reportStream.WriteLine("");
+				reportStream.WriteLine("         Declined Sales: " + sales_declined_cnt.ToString().PadLeft(5) + "  For: " + sales_declined_total.ToString("C"));
+				reportStream.WriteLine("       Declined Refunds: " + credits_declined_cnt.ToString().PadLeft(5) + "  For: " + credits_declined_total.ToString("C"));
+				reportStream.WriteLine("");
+				reportStream.WriteLine("     Other Transactions: " + other_cnt.ToString().PadLeft(5) + "  For: " + other_total.ToString("C"));
+				reportStream.WriteLine("");
 
-				oStream1.Close();
+				reportStream.Close();
 				errors = "notepad " + reportbodyfile;
 				if (mode > 1)
                 {
