@@ -49,8 +49,8 @@ namespace ValsaTro
 
 		void InitRejects()
 		{
-			// Size 80 matches the lookup loop bound of i1 < 80 in Write_Returns; adding a code
-			// past index 79 means raising both the array sizes and that bound.
+			// The lookup loop in Write_Returns runs to RejectCodes.Length; adding a code past index
+			// 79 means raising all three array sizes.
 			RejectCodes = new string[80];
 			RejectCodes[1] = "C01";
 			RejectCodes[2] = "C02";
@@ -103,8 +103,6 @@ namespace ValsaTro
 			RejectCodes[49] = "R43";
 			RejectCodes[50] = "R44";
 			RejectCodes[51] = "R45";
-			// InitializeComponent also subscribes frmReturns_Load to Load, so ClearData runs twice
-			// on each load; both runs reset the same fields, so the repeat has no further effect.
 			RejectCodes[52] = "R46";
 			RejectCodes[53] = "R47";
 			RejectCodes[54] = "R50";
@@ -320,6 +318,8 @@ namespace ValsaTro
 		public frmReturns(cGlobal global)
 		{
 			InitializeComponent();
+			// InitializeComponent also subscribes frmReturns_Load to Load, so ClearData runs twice
+			// on each load; both runs reset the same fields, so the repeat has no further effect.
 			this.Load += new System.EventHandler(this.frmReturns_Load);
 			Global = global;
 
@@ -334,23 +334,21 @@ namespace ValsaTro
 
 		private void btnBrowseFiles_Click(object sender, EventArgs e)
 		{
-			string strFile = string.Empty;
-			
-			using (SaveFileDialog _folderBrowserDialog = new SaveFileDialog())
+			using (SaveFileDialog saveDialog = new SaveFileDialog())
 			{
 				//sets initial directory
-				_folderBrowserDialog.InitialDirectory = @"c:\";
+				saveDialog.InitialDirectory = @"c:\";
 				//sets filter options
-				_folderBrowserDialog.Filter = @"ALL FILES (*.*)|*.*|All Files (*.*)|*.*";
+				saveDialog.Filter = @"ALL FILES (*.*)|*.*|All Files (*.*)|*.*";
 				// FilterIndex is 1-based, so 2 selects the second "All Files" entry.
-				_folderBrowserDialog.FilterIndex = 2;
+				saveDialog.FilterIndex = 2;
 				//restore directory to previous when closed
-				_folderBrowserDialog.RestoreDirectory = true;
+				saveDialog.RestoreDirectory = true;
 				
-				if (_folderBrowserDialog.ShowDialog() == DialogResult.OK)
+				if (saveDialog.ShowDialog() == DialogResult.OK)
 				{
 					//get file path on ok
-					string filePath = _folderBrowserDialog.FileName;
+					string filePath = saveDialog.FileName;
 					// Empty path guard; the output box keeps its earlier value.
 					if (filePath == "")
 						return;
@@ -366,7 +364,7 @@ namespace ValsaTro
 		public string sOutputFileName = "";
 		private System.ComponentModel.IContainer components = null;
 
-		private void cmdOK_Click(object sender, System.EventArgs e)
+		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			if (ValidateFields())
 			{
@@ -389,8 +387,8 @@ namespace ValsaTro
 			DateTime now_date = DateTime.Now;
 			// Default range runs from one day before now to now; a stored start date then
 			// overrides the start.
-			DateTime today_a_week_ago = now_date.AddDays(-1);
-			txtStartDate.Text = today_a_week_ago.ToString();
+			DateTime yesterday = now_date.AddDays(-1);
+			txtStartDate.Text = yesterday.ToString();
 			txtEndDate.Text = now_date.ToString();
 
 			string tmpStartDate = "";
@@ -467,8 +465,7 @@ namespace ValsaTro
 			string SearchXML = "";
 			int MaxRecords = 0;
 			int count = 0;
-			string X = "";
-			string record = "";
+			string line = "";
 			string sGateID = "";
 			string sSiteID = "";
 			string sAmount = "";
@@ -480,9 +477,9 @@ namespace ValsaTro
 			string sTransRef = "";
 			string sProcResponse = "";
 			string sNewGateid = "";
-			string sMinGateid = "";
+			string sMaxGateid = "";
 
-			sMinGateid = cConfiguration.StoredGateID;
+			sMaxGateid = cConfiguration.StoredGateID;
 			MaxRecords = 1000;
 			// Credentials, the date range and the URL-encoded search XML go as form fields of one
 			// POST. At most 1000 records come back per call and no paging is done.
@@ -510,9 +507,7 @@ namespace ValsaTro
 			this.Text = "SLIM Batch - Reading Returns";
 			toolStripStatusLabel1.Text = Filename.ToUpper();
        
-			HttpPostReply reply = new HttpPostReply();
-
-			reply = Utility.HttpPost(url, PostDATA, 60, Global.getProxy(), false);
+			HttpPostReply reply = Utility.HttpPost(url, PostDATA, 60, Global.getProxy(), false);
 
 			string mstr = reply.recvdata;
 			XmlDocument xdoc = new XmlDocument();
@@ -579,14 +574,14 @@ namespace ValsaTro
 									       // int.MaxValue still throw. Example: "" becomes "0"
 									       // becomes 0, and "1234" becomes "01234" becomes 1234.
 									       if (Convert.ToInt32("0" + sGateID.Trim()) >
-									           Convert.ToInt32("0" + sMinGateid))
+									           Convert.ToInt32("0" + sMaxGateid))
 									       {
-										       sMinGateid = sGateID.Trim();
+										       sMaxGateid = sGateID.Trim();
 										       // The stored gateid is raised as each larger ticket
 										       // is seen, so after the loop it holds the highest
 										       // gateid in the reply, not the last one read.
-										       cConfiguration.StoredGateID = sMinGateid;
-										       sNewGateid = sMinGateid;
+										       cConfiguration.StoredGateID = sMaxGateid;
+										       sNewGateid = sMaxGateid;
 									       }
 
 									       break;
@@ -627,7 +622,7 @@ namespace ValsaTro
 										       // Linear search over the parallel arrays; a code not
 										       // in the table leaves reason and description empty
 										       // while the code itself is still written.
-										       for (int i1 = 1; i1 < 80; i1++)
+										       for (int i1 = 1; i1 < RejectCodes.Length; i1++)
 										       {
 											       if (sRejectCode == RejectCodes[i1])
 											       {
@@ -655,11 +650,10 @@ namespace ValsaTro
 						       // | clienttransref | response | last 4 of account | amount | reject
 						       // code | reason | description. Consumers of the file depend on this
 						       // order.
-						       X = count.ToString() + "|" + sSiteID + "|" + sGateID + "|" + sTransRef + "|" +
+						       line = count.ToString() + "|" + sSiteID + "|" + sGateID + "|" + sTransRef + "|" +
 						           sResponse + "|" + sLast4Acct + "|" + sAmount + "|" + sRejectCode + "|" +
 						           sRejectReason + "|" + sRejectDescription;
-						       record = X;
-						       Out = REQ.Text + record + "\r\n";
+						       Out = REQ.Text + line + "\r\n";
 
 						       // Keeps only the last 65535 characters in REQ so the on-screen log
 						       // cannot grow without bound; the file still gets every line.
@@ -673,7 +667,7 @@ namespace ValsaTro
 						       }
 
 						       REQ.SelectAll();
-						       objWFile.WriteLine(X);
+						       objWFile.WriteLine(line);
 					       }
 
 					       objWFile.Close();
@@ -826,7 +820,7 @@ namespace ValsaTro
 			this.btnOK.TabIndex = 11;
 			this.btnOK.Text = "OK";
 			this.btnOK.UseVisualStyleBackColor = true;
-			this.btnOK.Click += new System.EventHandler(this.cmdOK_Click);
+			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			// 
 			// lblStatus
 			// 
