@@ -111,7 +111,7 @@ namespace ValsaTro
             }
             USER += cUtilities.xml("Remember", SlimCD_Remember_Credentials ? "Y" : "N", 2, 0) + "\r\n";
             // A null site id is written as an empty element instead of throwing.
-            USER += cUtilities.xml("SiteID", (SlimCD_Current_Site_Id ?? "").ToString(), 2, 0) + "\r\n";
+            USER += cUtilities.xml("SiteID", SlimCD_Current_Site_Id ?? "", 2, 0) + "\r\n";
 
             string IMPORT = "\r\n"
                 + cUtilities.xml("AutoScan", AutoScan, 2, 0) + "\r\n"

@@ -69,7 +69,7 @@ namespace ValsaTro
                 // Large configured sizes are shrunk to fit the dialog: 20 becomes 13 and 14
                 // becomes 12.6. Anything below 12 is used as it is.
                 float fontsizeNew = cConfiguration.Font_Size;
-                if (fontsizeNew >= (float)18)
+                if (fontsizeNew >= 18)
                 {
                     fontsizeNew = fontsizeNew * 0.65f;
                 }
@@ -219,7 +219,7 @@ namespace ValsaTro
             // imgSwish
             //
             imgSwish.Dock = System.Windows.Forms.DockStyle.Right;
-            imgSwish.Image = (System.Drawing.Image)(global::ValsaTro.Properties.Resources.swish1);
+            imgSwish.Image = global::ValsaTro.Properties.Resources.swish1;
             imgSwish.Location = new System.Drawing.Point(222, 0);
             imgSwish.Name = "imgSwish";
             imgSwish.Size = new System.Drawing.Size(222, 43);
