@@ -139,7 +139,7 @@ namespace ValsaTro
             // Create/Reference Customized starter forms
             Instantiated_Forms.Add("FRMPLEASEWAIT", new frmPleaseWait(this));
 
-            // Create static callback functions for the various threads (i.e. calls the Build_New_Embeddedable_Form() method)
+            // Create static callback functions for the various threads (i.e. calls the create_new_form() method)
             workerFormBuilder.DoWork += new DoWorkEventHandler(create_new_form);
             // DoWork builds the screen off the UI thread. RunWorkerCompleted is raised back on the
             // UI thread, where it is embedded.
